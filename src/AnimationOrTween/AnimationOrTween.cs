@@ -1,0 +1,26 @@
+namespace AnimationOrTween
+{
+	/// <summary>
+	/// Values act as signs: -1 reverse, 1 forward, 0 toggle.
+	/// </summary>
+	public enum Direction
+	{
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1
+	}
+
+	public enum DisableCondition
+	{
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1
+	}
+
+	public enum EnableCondition
+	{
+		DoNothing = 0,
+		EnableThenPlay = 1,
+		IgnoreDisabledState = 2
+	}
+}
