@@ -19,9 +19,9 @@ public class BackgroundSelect : MonoBehaviour
     {
         get
         {
-            // Day is always unlocked; the others read the "<type>_unlocked" key, and only a stored
+            // SkullIsland is always unlocked; the others read the "<type>_unlocked" key, and only a stored
             // 1 counts as unlocked.
-            return type == BackgroundSelection.Backgrounds.Day ? true : PlayerPrefs.GetInt(type + "_unlocked", 0) == 1;
+            return type == BackgroundSelection.Backgrounds.SkullIsland ? true : PlayerPrefs.GetInt(type + "_unlocked", 0) == 1;
         }
     }
 }

@@ -117,7 +117,7 @@ public class CharacterCollision : MonoBehaviour
 			NearMiss nearMiss = col.gameObject.GetComponent<NearMiss>();
 			NearMiss.Obstacles n = nearMiss.obstacle;
 
-			if (n == NearMiss.Obstacles.Blocker) {
+			if (n == NearMiss.Obstacles.Single) {
 				// Missions.
 				MissionsController.NearMissObstacle++;
 				MissionsController.NearMissObstacleCumulative++;

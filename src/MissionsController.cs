@@ -418,7 +418,7 @@ public class MissionsController : MonoBehaviour{
 	/// Refills slot 1 from the pool. With exclude false the current mission goes back into the pool
 	/// first, so the new draw may pick it again.
 	/// </summary>
-	public static void SortFirstMission(bool exclude = true) {
+	public static void SortFirstMission(bool exclude = true, bool sounds = false) {
 		if (exclude == false) {
 			if (FirstMissionID > -1)
 				AddMission(FirstMissionID);
@@ -434,7 +434,7 @@ public class MissionsController : MonoBehaviour{
 		// overwritten to false.
 		FirstMissionCompleted = false;
 	}
-	public static void SortSecondMission(bool exclude = true) {
+	public static void SortSecondMission(bool exclude = true, bool sounds = false) {
 		if (exclude == false) {
 			if (SecondMissionID > -1)
 				AddMission(SecondMissionID);
@@ -443,7 +443,7 @@ public class MissionsController : MonoBehaviour{
 		SecondMissionID = SortMission ();
 		SecondMissionCompleted = false;
 	}
-	public static void SortThirdMission(bool exclude = true) {
+	public static void SortThirdMission(bool exclude = true, bool sounds = false) {
 		if (exclude == false) {
 			if (ThirdMissionID > -1)
 				AddMission(ThirdMissionID);

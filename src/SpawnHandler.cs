@@ -129,7 +129,7 @@ public class SpawnHandler : MonoBehaviour
     GameObject GetObstacleObject(Obstacle.Type type, float[] values)
     {
         GameObject prefab = null;
-        if(type == Obstacle.Type.Totem)
+        if(type == Obstacle.Type.Obstacle)
         {
             prefab = totemSingle;
         }
