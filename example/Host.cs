@@ -21,7 +21,7 @@ namespace Example
 			CultureInfo.CurrentCulture = Invariant;
 			Engine.Reset(dataPath);
 			if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
-			Engine.layerNames[8] = "Blocker";
+			GameScene.Layers();
 			Engine.RegisterScene("Logo", LogoScene.Create);
 			Engine.RegisterScene("Menu", MenuScene.Create);
 			Engine.RegisterScene("Game", GameScene.Create);

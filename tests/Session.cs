@@ -29,6 +29,23 @@ namespace Tests
 			foreach (string line in lines) Assert.True(Host.Run(line), line);
 		}
 
+		/// <summary>Starts a run of the Game scene past its intro, the tutorial already done.</summary>
+		public void Play()
+		{
+			Run("prefs RUN_TUTORIAL=0", "load Game", "wait 1.2");
+		}
+
+		/// <summary>Lets the game run until the condition holds; false when it never does.</summary>
+		public bool Until(Func<bool> condition, float maxSeconds = 15f)
+		{
+			for (int frame = 0; frame * 0.02f < maxSeconds; frame++)
+			{
+				if (condition()) return true;
+				Host.Frames(1);
+			}
+			return condition();
+		}
+
 		/// <summary>The player quits and starts the game again on the same data folder.</summary>
 		public void Restart()
 		{

@@ -79,6 +79,20 @@ namespace UnityEngine
 		public static Vector2 gravity = new Vector2(0, -9.81f);
 
 		static readonly Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>();
+		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+		/// <summary>The project's layer collision matrix: pairs of layers that never touch.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			(int, int) key = layer1 <= layer2 ? (layer1, layer2) : (layer2, layer1);
+			if (ignore) ignoredLayers.Add(key);
+			else ignoredLayers.Remove(key);
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+		{
+			return ignoredLayers.Contains(layer1 <= layer2 ? (layer1, layer2) : (layer2, layer1));
+		}
 
 		internal static void Step(float dt)
 		{
@@ -109,6 +123,7 @@ namespace UnityEngine
 				{
 					if (bodies[i] == null && bodies[j] == null) continue;
 					if (bodies[i] != null && bodies[i] == bodies[j]) continue;
+					if (GetIgnoreLayerCollision(colliders[i].gameObject.layer, colliders[j].gameObject.layer)) continue;
 					if (!bounds[i].Intersects(bounds[j])) continue;
 					(Collider2D, Collider2D) key = Key(colliders[i], colliders[j]);
 					touching.Add(key);
@@ -143,7 +158,7 @@ namespace UnityEngine
 			{
 				bool trigger = contacts[(a, b)];
 				contacts.Remove((a, b));
-				if (!trigger || a.destroyed || b.destroyed) continue;
+				if (!trigger) continue;
 				Send(a, "OnTriggerExit2D", b);
 				Send(b, "OnTriggerExit2D", a);
 			}
@@ -163,6 +178,10 @@ namespace UnityEngine
 			if (body != null && body.gameObject != self.gameObject) Engine.SendToObject(body.gameObject, message, other);
 		}
 
-		internal static void Clear() { contacts.Clear(); }
+		internal static void Clear()
+		{
+			contacts.Clear();
+			ignoredLayers.Clear();
+		}
 	}
 }
