@@ -44,7 +44,7 @@ namespace Example
 		{
 			int hash = line.IndexOf('#');
 			if (hash >= 0) line = line.Substring(0, hash);
-			string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			string[] words = Words(line);
 			if (words.Length == 0) return true;
 			Console.WriteLine("> " + string.Join(" ", words));
 			try
@@ -56,6 +56,15 @@ namespace Example
 				Console.WriteLine("error: " + e.Message);
 				return false;
 			}
+		}
+
+		/// <summary>Words apart by spaces; a word in double quotes may hold spaces.</summary>
+		static string[] Words(string line)
+		{
+			List<string> words = new List<string>();
+			foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(line, "\"([^\"]*)\"|(\\S+)"))
+				words.Add(m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value);
+			return words.ToArray();
 		}
 
 		bool Execute(string command, string[] args)

@@ -72,7 +72,7 @@ public class UICamera : MonoBehaviour
 	}
 }
 
-/// <summary>A drag of a carousel that stops on one of its children.</summary>
+/// <summary>A drag of a carousel that stops on one of its children; it starts on the first.</summary>
 public class UICenterOnChild : MonoBehaviour
 {
 	public delegate void OnCenterCallback(GameObject centeredObject);
@@ -80,6 +80,16 @@ public class UICenterOnChild : MonoBehaviour
 	public OnCenterCallback onCenter;
 
 	public GameObject centeredObject { get; private set; }
+
+	void Start()
+	{
+		foreach (Transform child in transform)
+		{
+			if (!child.gameObject.activeSelf) continue;
+			CenterOn(child);
+			break;
+		}
+	}
 
 	public void CenterOn(Transform target)
 	{
@@ -184,6 +194,8 @@ public static class Localization
 		get { return current; }
 		set { current = value; }
 	}
+
+	internal static void EndSession() { current = "English"; }
 
 	public static bool Exists(string key)
 	{

@@ -55,6 +55,7 @@ namespace UnityEngine
 			GoogleMobileAds.Api.RewardBasedVideoAd.EndSession();
 			UnityEngine.Purchasing.UnityPurchasing.EndSession();
 			SmartLocalization.LanguageManager.EndSession();
+			global::Localization.EndSession();
 			pendingScene = -1;
 			activeScene = -1;
 			loading = 0;
