@@ -143,17 +143,17 @@ namespace Example
 		}
 
 		/// <summary>A name, or a path of names from an object of the first name; inactive ones too.</summary>
-		public static GameObject Find(string path)
+		/// <summary>Active objects first; with a type, the first that has such a component.</summary>
+		public static GameObject Find(string path, Type withComponent = null)
 		{
 			string[] parts = path.Split(new[] { '/' }, 2);
 			List<GameObject> named = Engine.objects.Where(o => o.name == parts[0]).ToList();
 			foreach (GameObject go in named.OrderBy(o => o.activeInHierarchy ? 0 : 1))
 			{
-				if (parts.Length == 1) return go;
-				Transform t = go.transform.Find(parts[1]);
-				if (t != null) return t.gameObject;
+				Transform t = parts.Length == 1 ? go.transform : go.transform.Find(parts[1]);
+				if (t != null && (withComponent == null || t.GetComponent(withComponent) != null)) return t.gameObject;
 			}
-			throw new ArgumentException("no object " + path);
+			throw new ArgumentException("no object " + path + (withComponent == null ? "" : " with " + withComponent.Name));
 		}
 
 		static Type FindType(string name)
@@ -171,8 +171,14 @@ namespace Example
 			if (dot < 0) throw new ArgumentException("click NAME TYPE.METHOD [ARG]");
 			Type type = FindType(typeAndMethod.Substring(0, dot));
 			string methodName = typeAndMethod.Substring(dot + 1);
-			Component component = Find(objectName).GetComponent(type);
-			if (component == null) throw new ArgumentException(objectName + " has no " + type.Name);
+			GameObject target = Find(objectName, type);
+			Component component = target.GetComponent(type);
+			UIButton button = target.GetComponent<UIButton>();
+			if (button != null && !button.isEnabled)
+			{
+				Console.WriteLine(objectName + " is disabled");
+				return;
+			}
 			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1));
 			if (method == null) throw new ArgumentException(type.Name + " has no public " + methodName);

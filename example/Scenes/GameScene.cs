@@ -57,7 +57,7 @@ namespace Example.Scenes
 			waterTop.tag = "Game Over";
 			Add<BoxCollider2D>(waterTop, c => { c.size = new Vector2(6, 10); c.isTrigger = true; });
 			Add<Water>(water, w => w.character = character);
-			WaterRewind waterRewind = Add<WaterRewind>(water);
+			WaterRewind waterRewind = Add<WaterRewind>(water, w => w.rewindVel = 30);
 
 			SpawnHandler spawner = Spawner(character);
 			character.GetComponent<CharacterTutorial>().spawnHandler = spawner;
