@@ -147,7 +147,7 @@ public class Mission
 				property = MissionsController.CollectSuperCoins;
 				break;
 			case MissionsController.Type.CollectSuperCoinsCumulative:
-				property = MissionsController.CollectSuperCoins;
+				property = MissionsController.CollectSuperCoinsCumulative;
 				break;
 			case MissionsController.Type.DestroyObstaclesSuperDash:
 				property = MissionsController.DestroyObstaclesSuperDash;
