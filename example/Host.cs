@@ -164,7 +164,7 @@ namespace Example
 			throw new ArgumentException("no type " + name);
 		}
 
-		/// <summary>A button: the public METHOD of component TYPE on the object is called.</summary>
+		/// <summary>A button: the public METHOD (or UnityEvent) of component TYPE on the object is called.</summary>
 		void Click(string objectName, string typeAndMethod, string argument)
 		{
 			int dot = typeAndMethod.LastIndexOf('.');
@@ -177,6 +177,12 @@ namespace Example
 			if (button != null && !button.isEnabled)
 			{
 				Console.WriteLine(objectName + " is disabled");
+				return;
+			}
+			FieldInfo unityEvent = type.GetField(methodName, BindingFlags.Public | BindingFlags.Instance);
+			if (unityEvent != null && typeof(UnityEngine.Events.UnityEvent).IsAssignableFrom(unityEvent.FieldType))
+			{
+				((UnityEngine.Events.UnityEvent)unityEvent.GetValue(component)).Invoke();
 				return;
 			}
 			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
@@ -226,6 +232,7 @@ namespace Example
 				if (c is UILabel label) Console.WriteLine("  " + where + ": \"" + label.text + "\"" + state);
 				else if (c is UnityEngine.UI.Text text) Console.WriteLine("  " + where + ": \"" + text.text + "\"" + state);
 				else if (c is UISprite sprite) Console.WriteLine("  " + where + ": sprite " + sprite.spriteName + " fill " + sprite.fillAmount.ToString("0.##", Invariant) + state);
+				else if (c is UnityEngine.UI.Image image) Console.WriteLine("  " + where + ": image " + (image.sprite == null ? "none" : image.sprite.name) + " " + image.color + state);
 				else if (c is UI2DSprite sprite2D) Console.WriteLine("  " + where + ": sprite " + (sprite2D.sprite2D == null ? "none" : sprite2D.sprite2D.name) + " fill " + sprite2D.fillAmount.ToString("0.##", Invariant) + state);
 			}
 			foreach (Transform child in t)

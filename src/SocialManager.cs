@@ -22,6 +22,7 @@ public class SocialManager : MonoBehaviour {
 
 	void Awake() {
 		loadedAchievements = new List<IAchievement>();
+		LoadAchievementsIds();
 	}
 	
 	void Start() {
@@ -107,6 +108,7 @@ public class SocialManager : MonoBehaviour {
 		if (success)
 		{
 			Debug.Log("ProcessAuthenticationSignIn Success");
+			LoadInfo();
 		}
 		else
 		{

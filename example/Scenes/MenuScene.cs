@@ -30,6 +30,7 @@ namespace Example.Scenes
 				ShopScreen(ui),
 				LotteryScreen(ui),
 				GameScene.MissionsScreen(ui),
+				ExamplesScreen(ui),
 			};
 			Make<MenuController>("MenuController", null, m =>
 			{
@@ -41,6 +42,55 @@ namespace Example.Scenes
 			GameScene.Wallet(ui);
 			DailyReward(ui);
 			GameScene.PopupScreen(ui);
+			CrossPromo(ui);
+		}
+
+		/// <summary>The template's screens: ads, save, audio, language, social and scenes.</summary>
+		static GameObject ExamplesScreen(Transform ui)
+		{
+			GameObject screen = Make("Examples", ui);
+			Make<UIManager>("Ads", screen.transform, m =>
+				typeof(UIManager).GetField("resultText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.SetValue(m, Make<UnityEngine.UI.Text>("Result", m.transform)));
+			Make<SaveExample>("Save", screen.transform, e =>
+			{
+				e.goldText = Make<UnityEngine.UI.Text>("Gold", e.transform);
+				e.levelText = Make<UnityEngine.UI.Text>("Level", e.transform);
+			});
+			AudioExample audio = Make<AudioExample>("Audio", screen.transform);
+			foreach (string clip in new[] { "music1", "music2", "music3", "sfx1", "sfx2", "sfx3" })
+				typeof(AudioExample).GetField(clip, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.SetValue(audio, Clip("Example" + clip, clip.StartsWith("music") ? 60 : 0.5f));
+			Make<LocalizationExample>("Language", screen.transform);
+			Make<SocialExampleUI>("Social", screen.transform);
+			Make<MenuExample>("Scenes", screen.transform);
+			screen.SetActive(false);
+			return screen;
+		}
+
+		/// <summary>The promo window, fed by the promotion server's stand-in on this machine.</summary>
+		static void CrossPromo(Transform ui)
+		{
+			GameObject window = Make("PromoWindow", ui);
+			UnityEngine.UI.Image Image(string name, Transform parent) { return Make<UnityEngine.UI.Image>(name, parent); }
+			UnityEngine.UI.Button Button(string name)
+			{
+				GameObject go = Make(name, window.transform);
+				Add<UnityEngine.UI.Image>(go);
+				return Add<UnityEngine.UI.Button>(go);
+			}
+			Make<Velnotia.CrossPromo.CrossPromoController>("CrossPromo", null, c =>
+			{
+				c.DescriptorUrl = CrossPromoServer.Start();
+				c.PromoWindow = window;
+				c.FrameImage = Image("Frame", window.transform);
+				c.PromoImage = Image("Icon", window.transform);
+				c.NewTextImage = Image("NewText", window.transform);
+				c.PlayBtn = Button("PlayButton");
+				c.PlayBtnText = Image("Text", c.PlayBtn.transform);
+				c.OkBtn = Button("OkButton");
+			});
+			window.SetActive(false);
 		}
 
 		static string Key(string prefix, string enumName)
@@ -141,15 +191,14 @@ namespace Example.Scenes
 			foreach (ItemPremium.Type type in Enum.GetValues(typeof(ItemPremium.Type)))
 			{
 				GameObject item = Make(type.ToString(), type == ItemPremium.Type.COIN_PACK ? iap : premium);
-				GameObject button = Make("Button", item.transform);
-				Add<UIButton>(button);
-				UILabel price = Label("Price", button.transform);
+				Add<UIButton>(item);
+				UILabel price = Label("Price", item.transform);
 				Add<ItemPremium>(item, p =>
 				{
 					p.productId = type.ToString();
 					p.type = type;
 					p.reward = type == ItemPremium.Type.COIN_PACK ? 1000 : 0;
-					p.button = button;
+					p.button = item;
 					p.priceLabel = price;
 				});
 			}

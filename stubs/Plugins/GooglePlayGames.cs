@@ -46,6 +46,8 @@ namespace GooglePlayGames
 
 		public ILocalUser localUser { get { return user; } }
 
+		public void SignOut() { user.authenticated = false; }
+
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			if (user.authenticated)
@@ -92,7 +94,7 @@ namespace GooglePlayGames
 
 		class LocalUser : ILocalUser
 		{
-			public bool authenticated { get; private set; }
+			public bool authenticated { get; set; }
 			public string userName { get { return "Player"; } }
 
 			public void Authenticate(Action<bool> callback)

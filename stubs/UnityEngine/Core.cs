@@ -270,7 +270,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>file:// is read from disk, http:// asked of a server on this machine.</summary>
+	/// <summary>file:// is read from disk, http:// asked of a server on this machine; done a frame later.</summary>
 	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -287,7 +287,17 @@ namespace UnityEngine
 
 		public string url { get; }
 		public bool isDone { get { return task.IsCompleted; } }
-		public override bool keepWaiting { get { return !task.IsCompleted; } }
+
+		/// <summary>The frames run faster than the clock, so the game waits here for the answer.</summary>
+		public override bool keepWaiting
+		{
+			get
+			{
+				try { task.Wait(TimeSpan.FromSeconds(10)); }
+				catch (AggregateException) { }
+				return !task.IsCompleted;
+			}
+		}
 
 		public string error
 		{

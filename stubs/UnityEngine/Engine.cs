@@ -56,6 +56,7 @@ namespace UnityEngine
 			UnityEngine.Purchasing.UnityPurchasing.EndSession();
 			SmartLocalization.LanguageManager.EndSession();
 			global::Localization.EndSession();
+			CrossPromoServer.descriptor = CrossPromoServer.Default;
 			pendingScene = -1;
 			activeScene = -1;
 			loading = 0;
