@@ -45,7 +45,6 @@ public class UIButton : MonoBehaviour
 public class UIGrid : MonoBehaviour
 {
 	public float cellWidth = 100f;
-	public float cellHeight = 100f;
 
 	public void Reposition()
 	{
@@ -102,13 +101,10 @@ public class UICenterOnChild : MonoBehaviour
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
-	public float delay;
 
 	float factor;
 	int direction = 1;
 	bool playing;
-
-	public float tweenFactor { get { return factor; } }
 
 	public void PlayForward() { Play(1); }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
 		public static float time { get { return (float)Engine.time; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.realTime; } }
-		public static int frameCount { get { return Engine.frameCount; } }
 	}
 
 	public class YieldInstruction { }
@@ -180,8 +179,6 @@ namespace UnityEngine
 				if (File.Exists(basePath + ext)) return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(basePath + ext));
 			return null;
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 
 	public enum SystemLanguage { English, Portuguese, Italian, German, French, Spanish, Unknown }
@@ -189,7 +186,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string persistentDataPath { get; internal set; } = Path.GetTempPath();
-		public static string version { get { return "1.0"; } }
 
 		/// <summary>From the LANG environment variable, as a device's language setting.</summary>
 		public static SystemLanguage systemLanguage
@@ -207,8 +203,6 @@ namespace UnityEngine
 		}
 
 		public static void OpenURL(string url) { Console.WriteLine("Open URL: " + url); }
-
-		public static void Quit() { Engine.Quit(); }
 	}
 
 	public static class Screen
@@ -261,13 +255,6 @@ namespace UnityEngine
 		{
 			return Engine.layerNames.TryGetValue(layer, out string name) ? name : "";
 		}
-
-		public static int NameToLayer(string layerName)
-		{
-			foreach (KeyValuePair<int, string> entry in Engine.layerNames)
-				if (entry.Value == layerName) return entry.Key;
-			return -1;
-		}
 	}
 
 	/// <summary>file:// is read from disk, http:// asked of a server on this machine; done a frame later.</summary>
@@ -278,15 +265,11 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			if (url != null && url.StartsWith("file://"))
 				task = Task.Run(() => File.ReadAllBytes(url.Substring("file://".Length)));
 			else
 				task = client.GetByteArrayAsync(url);
 		}
-
-		public string url { get; }
-		public bool isDone { get { return task.IsCompleted; } }
 
 		/// <summary>The frames run faster than the clock, so the game waits here for the answer.</summary>
 		public override bool keepWaiting

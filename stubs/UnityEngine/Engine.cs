@@ -73,7 +73,6 @@ namespace UnityEngine
 		/// <summary>What the engine does when the application quits.</summary>
 		public static void Quit()
 		{
-			foreach (MonoBehaviour mb in behaviours.ToArray()) Send(mb, "OnApplicationQuit");
 			PlayerPrefs.Save();
 			DestroyEverything();
 		}
@@ -439,8 +438,8 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in coroutines.ToArray())
 			{
-				if (c.done || c.owner.destroyed) continue;
-				if (c.Ready(phase, frameCount, time)) Step(c);
+				if (c.done) coroutines.Remove(c);
+				else if (c.Ready(phase, frameCount, time)) Step(c);
 			}
 		}
 

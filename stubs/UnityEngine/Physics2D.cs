@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force, Impulse }
-
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
@@ -15,11 +13,10 @@ namespace UnityEngine
 		public float mass = 1f;
 		public bool isKinematic;
 		public bool freezeRotation;
-		public bool simulated = true;
 
-		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+		public void AddForce(Vector2 force)
 		{
-			velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
+			velocity += force / mass * Time.fixedDeltaTime;
 		}
 
 		public void AddTorque(float torque)
@@ -51,7 +48,7 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1, 1);
 		internal override Vector2 HalfSize { get { return size * 0.5f; } }
 	}
 
@@ -71,7 +68,6 @@ namespace UnityEngine
 		public Collider2D collider { get; }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics2D
@@ -98,7 +94,6 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
 			{
-				if (!body.simulated) continue;
 				if (!body.isKinematic) body.velocity += gravity * body.gravityScale * dt;
 				body.transform.position += (Vector3)(body.velocity * dt);
 				if (!body.freezeRotation && body.angularVelocity != 0) body.transform.Rotate(new Vector3(0, 0, body.angularVelocity * dt));

@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -41,11 +40,6 @@ namespace UnityEngine
 			return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 w)
-		{
-			Vector3 v = WorldToViewportPoint(w);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		}
 	}
 
 	public class Texture2D : Object
@@ -81,12 +75,10 @@ namespace UnityEngine
 		}
 
 		public Vector2 size { get; }
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite(texture.name, new Vector2(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit)) { texture = texture, rect = rect };
+			return new Sprite(texture.name, new Vector2(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit));
 		}
 	}
 
@@ -99,7 +91,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX;
 
 		public Bounds bounds
 		{
@@ -136,9 +127,6 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public float length { get; internal set; }
-		public float normalizedTime { get; internal set; }
-		public bool IsName(string name) { return stateName == name; }
-		internal string stateName;
 	}
 
 	public class Animator : MonoBehaviour
@@ -174,7 +162,7 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
 			AnimationState s = Current;
-			return new AnimatorStateInfo { length = s == null ? 0f : s.length, stateName = s?.name, normalizedTime = s == null || s.length <= 0 ? 0 : stateTime / s.length };
+			return new AnimatorStateInfo { length = s == null ? 0f : s.length };
 		}
 
 		void Update()
