@@ -199,5 +199,30 @@ namespace Tests
 				"ERROR_FETCH_FROM_STORE", "BOUGHT_DOUBLE_COINS", "BOUGHT_REMOVE_ADS", "CHARACTER_NEW", "CHARACTER_DUPLICATED", "TUTORIAL_1", "TUTORIAL_2", "TUTORIAL_3", "TUTORIAL_4", "TUTORIAL_5", "TUTORIAL_6" })
 				Assert.True(Localization.Exists(key), key);
 		}
+	
+		[Fact]
+		public void ButtonsClickChestsGlowHintsAnimateAndIconsPulse()
+		{
+			using Session s = Menu();
+			s.Run("click PlayButton PlaySound.Play");
+			Assert.Contains("Sound: Click on SoundController", s.Output);
+			s.Run("activate Lottery", "prefs FUNDS=500", "click Lottery Lottery.Unlock", "wait 1");
+			Assert.InRange(GameObject.Find("Glow").transform.localRotation.eulerAngles.z, 44f, 47f);
+
+			s.Run("load Game", "wait 1");
+			GameObject hint = CharacterTutorial.Instance.rightTap;
+			hint.SetActive(true);
+			UISprite finger = hint.GetComponentInChildren<UISprite>();
+			s.Run("wait 0.1");
+			Assert.Equal("finger_up", finger.spriteName);
+			s.Run("wait 0.5");
+			Assert.Equal("finger_down", finger.spriteName);
+
+			GameObject unlock = HUDController.Instance.gameOverScreen.transform.Find("UnlockCharacter").gameObject;
+			HUDController.Instance.gameOverScreen.SetActive(true);
+			unlock.SetActive(true);
+			s.Run("wait 0.25");
+			Assert.InRange(unlock.transform.localScale.x, 1.05f, 1.15f);
+		}
 	}
 }

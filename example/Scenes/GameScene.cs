@@ -175,7 +175,11 @@ namespace Example.Scenes
 				t.leftSwipe = Make("LeftSwipe", tutorial);
 				t.rightTap = Make("RightTap", tutorial);
 				t.rightSwipe = Make("RightSwipe", tutorial);
-				foreach (GameObject hint in new[] { t.leftTap, t.leftSwipe, t.rightTap, t.rightSwipe }) hint.SetActive(false);
+				foreach (GameObject hint in new[] { t.leftTap, t.leftSwipe, t.rightTap, t.rightSwipe })
+				{
+					Add<ChangeSprite>(SpriteWidget("Finger", hint.transform).gameObject, c => { c.spritesName = new[] { "finger_up", "finger_down" }; c.timeToChange = 0.5f; });
+					hint.SetActive(false);
+				}
 			});
 			return character;
 		}
@@ -485,6 +489,7 @@ namespace Example.Scenes
 			GameObject screen = Make("GameOver", parent);
 			GameObject data = Make("Data", screen.transform);
 			GameObject unlock = Make("UnlockCharacter", screen.transform);
+			Add<TweenScaleIcon>(unlock, t => { t.targetScale = Vector3.one * 1.2f; t.runWhitin = 1; });
 			Label("Text", unlock.transform, "UNLOCK_CHARACTER");
 			unlock.SetActive(false);
 			Add<GameOver>(screen, g =>

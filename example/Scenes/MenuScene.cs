@@ -22,7 +22,9 @@ namespace Example.Scenes
 			Make<LocalizationController>("LocalizationController", null);
 
 			GameObject main = Make("MainMenu", ui);
-			Make<MenuExample>("PlayButton", main.transform);
+			GameObject play = Make("PlayButton", main.transform);
+			Add<MenuExample>(play);
+			Add<PlaySound>(play, p => p.sound = SoundFX.Click);
 			GameObject[] screens =
 			{
 				CharacterScreen(ui),
@@ -226,6 +228,7 @@ namespace Example.Scenes
 				l.priceLabel = Label("Price", buy.transform);
 				l.unlockedScreen = unlocked;
 				l.unlockBau = Make("Chest", unlocked.transform);
+				Add<Rotate>(Make("Glow", l.unlockBau.transform), r => r.axis = new Vector3(0, 0, 45));
 				l.locker = Make<TweenRotation>("Locker", l.unlockBau.transform, t => { t.to = new Vector3(0, 0, -90); t.duration = 1; t.enabled = false; });
 				UISprite white = SpriteWidget("WhiteScreen", unlocked.transform, "white");
 				l.whiteScreen = Add<TweenAlpha>(white.gameObject, t => { t.from = 1; t.to = 0; t.duration = 0.5f; t.enabled = false; });
