@@ -39,7 +39,7 @@ namespace Example
 
 		public void Wait(float seconds) { Frames(Math.Max(1, (int)Math.Round(seconds / Engine.FrameTime))); }
 
-		/// <summary>Runs one command line; false when the line is not a known command.</summary>
+		/// <summary>Runs one command line; false when it is not a command or could not be carried out.</summary>
 		public bool Run(string line)
 		{
 			int hash = line.IndexOf('#');
