@@ -29,14 +29,7 @@ namespace Tests
 
 			s.Run("wait 2");
 			Assert.True(Character.Points > 10);
-			Assert.Contains("Points: \"" + Character.Points + "m\"", Show(s, "HUD/Top"));
-		}
-
-		static string Show(Session s, string name)
-		{
-			int before = s.Output.Length;
-			s.Run("show " + name);
-			return s.Output.Substring(before);
+			Assert.Contains("Points: \"" + Character.Points + "m\"", s.Show("HUD/Top"));
 		}
 
 		[Fact]
@@ -118,7 +111,7 @@ namespace Tests
 
 			Assert.Equal((1 + 5) * Hero.energyFromCoin, Character.Energy);
 			Assert.Equal(1, MissionsController.CollectSuperCoins);
-			Assert.Contains("Coins: \"6\"", Show(s, "HUD/Top"));
+			Assert.Contains("Coins: \"6\"", s.Show("HUD/Top"));
 
 			Hero.EnableMagnet();
 			Spawner.ForceSpawn(Obstacle.Type.Coin, new[] { 1f }, Block.Side.Right);
@@ -172,7 +165,7 @@ namespace Tests
 			s.Run("wait 1");
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal(y, Hero.transform.position.y);
-			Assert.Contains("Pause active", Show(s, "Pause"));
+			Assert.Contains("Pause active", s.Show("Pause"));
 
 			int before = s.Output.Length;
 			s.Run("click GameController GameController.Resume", "show ResumeCountdown", "wait 1", "show ResumeCountdown", "wait 1", "show ResumeCountdown");
@@ -183,7 +176,7 @@ namespace Tests
 			Assert.Contains("\"3\"", s.Output.Substring(before));
 			Assert.Contains("\"2\"", s.Output.Substring(before));
 			Assert.Contains("\"1\"", s.Output.Substring(before));
-			Assert.Contains("ResumeCountdown inactive", Show(s, "ResumeCountdown"));
+			Assert.Contains("ResumeCountdown inactive", s.Show("ResumeCountdown"));
 			Assert.True(Hero.transform.position.y > y);
 		}
 	}
