@@ -52,8 +52,7 @@ public class BackgroundSelection : MonoBehaviour {
 		if(scaleOnCenter == null) {
 			scaleOnCenter = GetComponentInChildren<UIScaleOnCenter>();
 		}//if
-		// Subscribed on every enable but never removed, so each disable and re-enable adds another
-		// handler and the centering sound plays once per subscription.
+		scaleOnCenter.OnNewObjectCentered -= NewObjectCentered;
 		scaleOnCenter.OnNewObjectCentered += NewObjectCentered;
 	}
 

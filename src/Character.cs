@@ -533,10 +533,10 @@ public class Character : Singleton<Character>
         if (OnReachEndOfBlock != null) OnReachEndOfBlock();
     }
 
-    public void Drop()
+    public void Drop(Death cause = Death.Obstacle)
     {
         myAnimator.SetBool("Dead", true);
-        Died(Death.Obstacle);
+        Died(cause);
         Instantiate(hitPrefab, spriteRenderer.transform.position, Quaternion.identity);
         StartCoroutine(StopDrop(dropTime));
         // Knocked sideways away from the facing direction, then falls under gravity until

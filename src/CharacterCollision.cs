@@ -51,8 +51,7 @@ public class CharacterCollision : MonoBehaviour
 		{
 			// Game Over.
 			Debug.Log("GAME OVER!!!");
-			character.Drop();
-			character.Died(Character.Death.Water);
+			character.Drop(Character.Death.Water);
 		}
 
 		if (col.gameObject.tag == "EnemyWeakness") {

@@ -61,6 +61,7 @@ public class CharacterSelection : Singleton<CharacterSelection> {
 		if(scaleOnCenter == null) {
 			scaleOnCenter = GetComponentInChildren<UIScaleOnCenter>();
 		}//if
+		scaleOnCenter.OnNewObjectCentered -= NewObjectCentered;
 		scaleOnCenter.OnNewObjectCentered += NewObjectCentered;
 	}
 

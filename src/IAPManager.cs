@@ -35,7 +35,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
 		ConfigurationBuilder builder = ConfigurationBuilder.Instance (StandardPurchasingModule.Instance ());
 		foreach (string id in productIds)
-			builder.AddProduct (id, ProductType.NonConsumable);
+			builder.AddProduct (id, id == ItemPremium.Type.COIN_PACK.ToString () ? ProductType.Consumable : ProductType.NonConsumable);
 
 		UnityPurchasing.Initialize (this, builder);
 	}

@@ -57,7 +57,7 @@ public class MissionsController : MonoBehaviour{
 			  if (FirstMissionID >= 0) {
 					Mission mission = GetMissionByID (FirstMissionID);
 					ResetProperty (mission.type);
-					mission.InitialValue = mission.Property;
+					mission.InitialValue += mission.Property;
 			  }
 		}
 	}
@@ -67,7 +67,7 @@ public class MissionsController : MonoBehaviour{
 			if (SecondMissionID >= 0) {
 				Mission mission = GetMissionByID (SecondMissionID);
 				ResetProperty (mission.type);
-				mission.InitialValue = mission.Property;
+				mission.InitialValue += mission.Property;
 			}
 	}
 	}
@@ -77,7 +77,7 @@ public class MissionsController : MonoBehaviour{
 			if (ThirdMissionID >= 0) {
 				Mission mission = GetMissionByID (ThirdMissionID);
 				ResetProperty (mission.type);
-				mission.InitialValue = mission.Property;
+				mission.InitialValue += mission.Property;
 			}
 	}
 	}

@@ -152,14 +152,14 @@ public class SocialManager : MonoBehaviour {
 			{
 				Debug.Log("HIGHSCORE LEADERBOARD: " + lb.localUserScore.formattedValue);
 				
-				if(lb.localUserScore.value >= SaveManager.Instance.GetInt("Highscore", 0)) 
+				if(lb.localUserScore.value >= Global.HighScore) 
 				{
 					// value is a long, and Convert.ToInt32 throws above int.MaxValue.
-					SaveManager.Instance.SetInt("Highscore", System.Convert.ToInt32(lb.localUserScore.value));
+					Global.HighScore = System.Convert.ToInt32(lb.localUserScore.value);
 				}
 				else 
 				{
-					PostScore(SaveManager.Instance.GetInt("Highscore", 0));
+					PostScore((int)Global.HighScore);
 				}
 
 			}

@@ -89,6 +89,7 @@ public class SwipeCheck : MonoBehaviour
             if (Input.GetMouseButtonUp(0))
             {
                 canCheck = true;
+                lastSwipe = SwipeDirection.None;
             }
             if (Input.GetMouseButton(0))
             {

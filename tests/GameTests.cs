@@ -40,7 +40,7 @@ namespace Tests
 			List<SwipeCheck.SwipeDirection> swipes = new List<SwipeCheck.SwipeDirection>();
 			SwipeCheck.OnSwipe += swipes.Add;
 
-			s.Run("key LEFT", "key RIGHT", "key UP", "key DOWN", "drag 100 600 400 600", "drag 360 800 360 400");
+			s.Run("key LEFT", "key RIGHT", "key UP", "key DOWN", "drag 100 600 400 600", "drag 360 800 360 400", "drag 360 800 360 400");
 			SwipeCheck check = Object.FindObjectOfType<SwipeCheck>();
 			check.controlMode = SwipeCheck.ControlMode.Tap;
 			check.swipeDownMode = SwipeCheck.SwipeDownMode.DoubleTap;
@@ -48,7 +48,7 @@ namespace Tests
 			SwipeCheck.OnSwipe -= swipes.Add;
 
 			Assert.Equal(new[] { SwipeCheck.SwipeDirection.Left, SwipeCheck.SwipeDirection.Right, SwipeCheck.SwipeDirection.Up, SwipeCheck.SwipeDirection.Down,
-				SwipeCheck.SwipeDirection.Right, SwipeCheck.SwipeDirection.Down, SwipeCheck.SwipeDirection.Left, SwipeCheck.SwipeDirection.Right, SwipeCheck.SwipeDirection.Down, SwipeCheck.SwipeDirection.Up }, swipes);
+				SwipeCheck.SwipeDirection.Right, SwipeCheck.SwipeDirection.Down, SwipeCheck.SwipeDirection.Down, SwipeCheck.SwipeDirection.Left, SwipeCheck.SwipeDirection.Right, SwipeCheck.SwipeDirection.Down, SwipeCheck.SwipeDirection.Up }, swipes);
 		}
 
 		[Fact]

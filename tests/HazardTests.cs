@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -91,6 +92,9 @@ namespace Tests
 			water.position = Hero.transform.position + new Vector3(0, -5.3f, 0);
 			Assert.True(s.Until(() => Character.IsDead, 0.5f));
 			Assert.Equal(Character.Death.Water, Character.DeathCause);
+			Assert.True(s.Until(() => HUDController.Instance.gameOverScreen.activeSelf, 10));
+			s.Run("wait 1");
+			Assert.Single(Regex.Matches(s.Output, "Show Game Over"));
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +69,10 @@ namespace Tests
 			Assert.Equal("hero_Viking", GameObject.Find("Hero").GetComponent<SpriteRenderer>().sprite.name);
 			Assert.Contains("CharacterSelection inactive", s.Show("CharacterSelection"));
 			Assert.Contains("MainMenu active", s.Show("MainMenu"));
+			s.Run("activate CharacterSelection");
+			int before = s.Output.Length;
+			s.Run("center CharacterSelection MasterPanda");
+			Assert.Single(Regex.Matches(s.Output.Substring(before), "Sound: CharacterCenter"));
 		}
 
 		[Fact]
@@ -87,7 +92,10 @@ namespace Tests
 
 			Assert.Equal(BackgroundSelection.Backgrounds.ChineseFestival, BackgroundSelection.BackgroundSelected);
 			Assert.Equal("background_ChineseFestival", Camera.main.transform.Find("Background").GetComponent<SpriteRenderer>().sprite.name);
-			s.Run("activate BackgroundSelection", "center BackgroundSelection SkullIsland");
+			s.Run("activate BackgroundSelection");
+			int before = s.Output.Length;
+			s.Run("center BackgroundSelection SkullIsland");
+			Assert.Single(Regex.Matches(s.Output.Substring(before), "Sound: CharacterCenter"));
 			Assert.Contains("SelectButton active", s.Show("BackgroundSelection/SelectButton"));
 		}
 

@@ -140,6 +140,8 @@ namespace Tests
 			Assert.Equal(0, MissionsController.KnockOffEnemies);
 			MissionsController.KnockOffEnemiesCumulative += 3;
 			Assert.Equal(3, MissionsController.GetMissionByID(MissionsController.SecondMissionID).Property);
+			MissionsController.SecondMissionID = Index(MissionsController.Type.KnockOffEnemiesCumulative);
+			Assert.Equal(0, MissionsController.GetMissionByID(MissionsController.SecondMissionID).Property);
 
 			MissionsController.CollectSuperCoinsCumulative = 4;
 			MissionsController.ThirdMissionID = Index(MissionsController.Type.CollectSuperCoinsCumulative);

@@ -48,6 +48,8 @@ namespace Tests
 			s.Run("click COIN_PACK ItemPremium.Buy");
 			Assert.Equal(1005, Wallet.TotalFunds);
 			Assert.Contains("You got 1000 coins!", s.Show("Popup"));
+			s.Run("load Menu", "wait 0.1", "activate Shop", "click Shop Shop.SelectIAP", "load Menu", "wait 0.1", "activate Shop", "click Shop Shop.SelectIAP");
+			Assert.Equal(1005, Wallet.TotalFunds);
 		}
 
 		[Fact]
@@ -133,16 +135,16 @@ namespace Tests
 		[Fact]
 		public void TheHigherOfTheBoardAndTheSavedScoreIsKept()
 		{
-			using Session s = new Session();
-			s.Run("wait 0.1");
-			SaveManager.Instance.SetInt("Highscore", 90);
-			PlayGamesPlatform.Instance.ReportScore(120, "ANDROID_LEADERBOARD_ID", null);
+			using Session s = Menu("Examples");
+			SocialManager.Instance.PostScore(120);
+			s.Run("prefs highscore=90.0");
 			SocialManager.Instance.LoadHighscore();
-			Assert.Equal(120, SaveManager.Instance.GetInt("Highscore"));
+			Assert.Equal(120f, Global.HighScore);
 
-			SaveManager.Instance.SetInt("Highscore", 150);
+			s.Run("prefs highscore=150.0");
 			SocialManager.Instance.LoadHighscore();
-			Assert.Equal(150, PlayGamesPlatform.Instance.scores["ANDROID_LEADERBOARD_ID"]);
+			s.Run("click Social SocialExampleUI.ShowLeaderBoard");
+			Assert.Contains("ANDROID_LEADERBOARD_ID: Player 150", s.Output);
 		}
 
 		[Fact]
