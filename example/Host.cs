@@ -16,9 +16,11 @@ namespace Example
 	{
 		static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
-		public Host(string dataPath, int? seed = null)
+		/// <summary>promo: the folder that the promotion server's stand-in serves (default: the shipped one).</summary>
+		public Host(string dataPath, int? seed = null, string promo = null)
 		{
 			CultureInfo.CurrentCulture = Invariant;
+			CrossPromoServer.folder = promo ?? System.IO.Path.Combine(AppContext.BaseDirectory, "CrossPromo");
 			Engine.Reset(dataPath);
 			if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
 			GameScene.Layers();
@@ -233,6 +235,7 @@ namespace Example
 				else if (c is UnityEngine.UI.Text text) Console.WriteLine("  " + where + ": \"" + text.text + "\"" + state);
 				else if (c is UISprite sprite) Console.WriteLine("  " + where + ": sprite " + sprite.spriteName + " fill " + sprite.fillAmount.ToString("0.##", Invariant) + state);
 				else if (c is UnityEngine.UI.Image image) Console.WriteLine("  " + where + ": image " + (image.sprite == null ? "none" : image.sprite.name) + " " + image.color + state);
+				else if (c is SpriteRenderer renderer) Console.WriteLine("  " + where + ": sprite " + (renderer.sprite == null ? "none" : renderer.sprite.name) + state);
 				else if (c is UI2DSprite sprite2D) Console.WriteLine("  " + where + ": sprite " + (sprite2D.sprite2D == null ? "none" : sprite2D.sprite2D.name) + " fill " + sprite2D.fillAmount.ToString("0.##", Invariant) + state);
 			}
 			foreach (Transform child in t)

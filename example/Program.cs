@@ -1,4 +1,4 @@
-// Starts the game in the host: dotnet run --project example -- [--data DIR] [--seed N] [SCRIPT]
+// Starts the game in the host: dotnet run --project example -- [--data DIR] [--seed N] [--promo DIR] [SCRIPT]
 // Commands are read from SCRIPT, or from standard input, one a line.
 using System;
 using System.IO;
@@ -11,14 +11,15 @@ namespace Example
 		{
 			string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".climber");
 			int? seed = null;
-			string script = null;
+			string script = null, promo = null;
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
 				else if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
+				else if (args[i] == "--promo" && i + 1 < args.Length) promo = args[++i];
 				else if (args[i] == "--help" || args[i] == "-h")
 				{
-					Console.WriteLine("usage: Example [--data DIR] [--seed N] [SCRIPT]");
+					Console.WriteLine("usage: Example [--data DIR] [--seed N] [--promo DIR] [SCRIPT]");
 					return 0;
 				}
 				else script = args[i];
@@ -26,7 +27,7 @@ namespace Example
 
 			Directory.CreateDirectory(data);
 			TextReader input = script == null ? Console.In : new StreamReader(script);
-			Host host = new Host(data, seed);
+			Host host = new Host(data, seed, promo);
 			bool ok = true;
 			string line;
 			while ((line = input.ReadLine()) != null)

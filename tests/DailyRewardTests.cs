@@ -47,7 +47,9 @@ namespace Tests
 			using (Session s = MenuOnDay(6, 0.1))
 			{
 				Assert.Contains("Current day reward: 7", s.Output);
-				s.Run("click DailyRewardController DailyRewardController.CollectReward");
+				s.Run("activate CharacterSelection", "center CharacterSelection MasterPanda", "deactivate CharacterSelection");
+				s.Run("click DailyRewardController DailyRewardController.CollectReward", "activate CharacterSelection");
+				Assert.Contains("SelectButton active", s.Show("CharacterSelection/SelectButton"));
 				Assert.True(CharacterSelection.UnlockCharacter(CharacterSelection.Characters.MasterPanda));
 				Assert.Equal(0, Wallet.TotalFunds);
 			}

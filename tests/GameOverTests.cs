@@ -29,7 +29,7 @@ namespace Tests
 
 			Assert.Contains("Score: \"" + points + "\"", shown);
 			Assert.Contains("Best: \"" + points + "\"", shown);
-			Assert.Contains("NewBest: \"NEW_BEST\"\n", shown.Replace("\r", ""));
+			Assert.Contains("NewBest: \"New best!\"\n", shown.Replace("\r", ""));
 			Assert.Contains("CoinsValue: \"30\"", shown);
 			Assert.Equal(40, Wallet.TotalFunds);
 			Assert.Equal(Character.Points, Global.HighScore);
@@ -47,7 +47,7 @@ namespace Tests
 			Assert.Contains("CoinsValue: \"60\"", shown);
 			Assert.Equal(510, Wallet.TotalFunds);
 			Assert.Contains("Best: \"1000m\"", shown);
-			Assert.Contains("NewBest: \"NEW_BEST\" (hidden)", shown);
+			Assert.Contains("NewBest: \"New best!\" (hidden)", shown);
 			Assert.Contains("UnlockCharacter active", s.Show("GameOver/UnlockCharacter"));
 		}
 

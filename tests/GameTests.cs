@@ -142,6 +142,38 @@ namespace Tests
 		}
 
 		[Fact]
+		public void BlocksAreBuiltAgainAfterADash()
+		{
+			using Session s = new Session();
+			s.Run("prefs RUN_TUTORIAL=0 fullenergy=1", "load Game", "wait 2", "click FullEnergy ConsumableSelect.Select");
+			Assert.True(s.Until(() => Object.FindObjectOfType<CreateObstacleCollision>() != null));
+			s.Run("key UP");
+			Assert.True(s.Until(() => !Character.IsDashing));
+			s.Run("wait 0.1");
+			Assert.DoesNotContain(Object.FindObjectsOfType<CheckBounds>(), b => b.GetComponent<Nuvem>() == null);
+
+			Assert.True(s.Until(() => Object.FindObjectsOfType<CheckBounds>().Any(b => b.GetComponent<Nuvem>() == null)));
+			Assert.DoesNotContain("Exception", s.Output);
+		}
+
+		[Fact]
+		public void ATotemBesideTheHeroWhenTheDashEndsIsANearMiss()
+		{
+			using Session s = new Session();
+			s.Play();
+			Hero.FillEnergy();
+			s.Run("key UP");
+			float above = Camera.main.ViewportToWorldPoint(new Vector3(0, 1.2f, 0)).y - Hero.transform.position.y;
+			s.Run("wait " + (Hero.dashTime + 0.15f - above / Hero.dashVel).ToString(System.Globalization.CultureInfo.InvariantCulture));
+			Spawner.ForceSpawn(Obstacle.Type.Obstacle, null, Block.Side.Right);
+			Assert.True(s.Until(() => !Character.IsDashing));
+			s.Run("wait 0.1");
+
+			Assert.DoesNotContain("Exception", s.Output);
+			Assert.Equal(1, MissionsController.NearMissObstacle);
+		}
+
+		[Fact]
 		public void AnObstacleOnTheHerosSideKillsAndTheHeroDrops()
 		{
 			using Session s = new Session();

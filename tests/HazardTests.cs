@@ -42,6 +42,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ABarrelDodgedOnTheOtherSideCountsANearMiss()
+		{
+			using Session s = new Session();
+			s.Play();
+			Barrel barrel = Spawner.ForceSpawn(Obstacle.Type.Barrel, new[] { 1f, 0.5f }, Block.Side.Left).GetComponent<Barrel>();
+			Assert.True(s.Until(() => barrel.transform.parent == Hero.transform));
+			s.Run("key RIGHT");
+			Assert.True(s.Until(() => MissionsController.NearMissBarrel == 1, 5));
+			Assert.True(barrel != null);
+
+			Assert.True(s.Until(() => barrel == null, 5));
+			Assert.False(Character.IsDead);
+		}
+
+		[Fact]
 		public void AFollowBarrelTurnsWithTheHero()
 		{
 			using Session s = new Session();

@@ -66,7 +66,7 @@ namespace Tests
 			CharacterSelection.UnlockCharacter(CharacterSelection.Characters.Viking);
 			s.Run("center CharacterSelection Viking", "click CharacterSelection CharacterSelection.SelectBuy");
 			Assert.Equal(CharacterSelection.Characters.Viking, CharacterSelection.CharacterSelected);
-			Assert.Equal("hero_Viking", GameObject.Find("Hero").GetComponent<SpriteRenderer>().sprite.name);
+			Assert.Contains("Hero: sprite hero_Viking", s.Show("Hero"));
 			Assert.Contains("CharacterSelection inactive", s.Show("CharacterSelection"));
 			Assert.Contains("MainMenu active", s.Show("MainMenu"));
 			s.Run("activate CharacterSelection");
@@ -91,7 +91,7 @@ namespace Tests
 			s.Run("click BackgroundSelection BackgroundSelection.SelectBuy");
 
 			Assert.Equal(BackgroundSelection.Backgrounds.ChineseFestival, BackgroundSelection.BackgroundSelected);
-			Assert.Equal("background_ChineseFestival", Camera.main.transform.Find("Background").GetComponent<SpriteRenderer>().sprite.name);
+			Assert.Contains("Background: sprite background_ChineseFestival", s.Show("Background"));
 			s.Run("activate BackgroundSelection");
 			int before = s.Output.Length;
 			s.Run("center BackgroundSelection SkullIsland");
@@ -128,7 +128,9 @@ namespace Tests
 			Assert.Equal(0, Wallet.TotalFunds);
 			Assert.Equal(1, MissionsController.UseLottery);
 			Assert.Contains("Sound: ChestOpening", s.Output);
-			s.Run("click Lottery Lottery.ShowCharacter");
+			Assert.Contains("Buttons inactive", s.Show("Lottery/Unlocked/Buttons"));
+			s.Run("wait 1.1");
+			Assert.Contains("Buttons active", s.Show("Lottery/Unlocked/Buttons"));
 			string shown = s.Show("Lottery/Unlocked");
 			Assert.Contains("New: \"New character!\"", shown);
 			CharacterSelection.Characters won = (CharacterSelection.Characters)Enum.Parse(typeof(CharacterSelection.Characters), shown.Split("Name: \"")[1].Split('"')[0]);
@@ -180,6 +182,10 @@ namespace Tests
 				using Session s = Menu();
 				s.Run("activate CharacterSelection", "center CharacterSelection Captain");
 				Assert.Contains("Name: \"Capitão\"", s.Show("CharacterSelection/Name"));
+				s.Run("center CharacterSelection MasterPanda");
+				Assert.Contains("Text: \"Colete a 7ª recompensa diária\"", s.Show("CharacterSelection/LockButton"));
+				s.Run("prefs RUN_TUTORIAL=0", "load Game", "wait 1.2", "click GameController GameController.Pause");
+				Assert.Contains("Title: \"Pausa\"", s.Show("Pause"));
 			}
 			finally
 			{
@@ -214,8 +220,8 @@ namespace Tests
 			using Session s = Menu();
 			s.Run("click PlayButton PlaySound.Play");
 			Assert.Contains("Sound: Click on SoundController", s.Output);
-			s.Run("activate Lottery", "prefs FUNDS=500", "click Lottery Lottery.Unlock", "wait 1");
-			Assert.InRange(GameObject.Find("Glow").transform.localRotation.eulerAngles.z, 44f, 47f);
+			s.Run("activate Lottery", "prefs FUNDS=500", "click Lottery Lottery.Unlock", "wait 0.9");
+			Assert.InRange(GameObject.Find("Glow").transform.localRotation.eulerAngles.z, 40f, 43f);
 
 			s.Run("load Game", "wait 1");
 			GameObject hint = CharacterTutorial.Instance.rightTap;

@@ -161,19 +161,21 @@ namespace Tests
 		[Fact]
 		public void NoWindowWhenThePromoIsOffOrUnreachableAndALaterMenuTriesAgain()
 		{
-			using Session s = new Session();
-			CrossPromoServer.descriptor = "{ \"App-Android\": { \"Id\": \"x\" } }";
+			string data = Directory.CreateTempSubdirectory("climber-test").FullName, promo = Directory.CreateDirectory(Path.Combine(data, "promo")).FullName;
+			using Session s = new Session(data, promo);
+			File.WriteAllText(Path.Combine(promo, "crosspromo.json"), "{ \"App-Android\": { \"Id\": \"x\" } }");
 			s.Run("load Menu", "wait 0.2");
 			Assert.Contains("CrossPromo: promo window disabled on server", s.Output);
 			Assert.Contains("PromoWindow inactive", s.Show("PromoWindow"));
 
-			CrossPromoServer.descriptor = null;
+			File.Delete(Path.Combine(promo, "crosspromo.json"));
 			CrossPromoController.AdShown = false;
 			s.Run("load Menu", "wait 0.2");
 			Assert.Contains("CrossPromo: WWW error", s.Output);
 			Assert.False(CrossPromoController.AdShown);
 
-			CrossPromoServer.descriptor = "{ \"IsEnabled\": true, \"App-Android\": { \"Id\": \"x\", \"IconUrl\": \"{server}icon.png\" } }";
+			File.WriteAllText(Path.Combine(promo, "crosspromo.json"), "{ \"IsEnabled\": true, \"App-Android\": { \"Id\": \"x\", \"IconUrl\": \"{server}icon.png\" } }");
+			File.Copy(Path.Combine(System.AppContext.BaseDirectory, "CrossPromo", "icon.png"), Path.Combine(promo, "icon.png"));
 			s.Run("load Menu", "wait 0.2");
 			Assert.Contains("Frame: image none RGBA(1.000, 1.000, 1.000, 1.000)", s.Show("PromoWindow"));
 			Assert.Contains("PromoWindow active", s.Show("PromoWindow"));

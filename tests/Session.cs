@@ -20,12 +20,15 @@ namespace Tests
 		readonly TextWriter console = Console.Out;
 		readonly StringWriter output = new StringWriter();
 
-		public Session(string data = null)
+		readonly string promo;
+
+		public Session(string data = null, string promo = null)
 		{
 			Data = data ?? Directory.CreateTempSubdirectory("climber-test").FullName;
+			this.promo = promo;
 			Console.SetOut(output);
 			RestoreStatics();
-			Host = new Host(Data, 7);
+			Host = new Host(Data, 7, promo);
 		}
 
 		static Dictionary<FieldInfo, object> SaveStatics()
@@ -89,7 +92,7 @@ namespace Tests
 		public void Restart()
 		{
 			Host.Quit();
-			Host = new Host(Data, 7);
+			Host = new Host(Data, 7, promo);
 		}
 
 		public void Dispose()

@@ -55,6 +55,14 @@ namespace Example.Scenes
 			return Make<UILabel>(name, parent, l => l.text = text);
 		}
 
+		/// <summary>A label of fixed text: NGUI's UILocalize gives it the text of its key.</summary>
+		public static UILabel FixedLabel(string name, Transform parent, string key)
+		{
+			UILabel label = Label(name, parent);
+			Add<UILocalize>(label.gameObject, l => l.key = key);
+			return label;
+		}
+
 		public static UISprite SpriteWidget(string name, Transform parent, string spriteName = "")
 		{
 			return Make<UISprite>(name, parent, s => s.spriteName = spriteName);

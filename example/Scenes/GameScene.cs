@@ -246,8 +246,6 @@ namespace Example.Scenes
 			end.layer = BlockEnd;
 			Add<BoxCollider2D>(end, c => { c.size = new Vector2(6, 0.2f); c.isTrigger = true; });
 			Add<CreateObstacleCollision>(end, c => c.character = character);
-			Add<SpriteRenderer>(end, r => r.sprite = Art("block_end", 0.1f, 0.1f));
-			Bounds(end);
 
 			foreach (GameObject prefab in new[] { single, enemy, aggressive, barrel, barrelFollow, moss, coin, superCoin, end }) Engine.Prefab(prefab);
 			return Add<SpawnHandler>(root, s =>
@@ -312,7 +310,7 @@ namespace Example.Scenes
 				b.tigger = trigger;
 				b.breakAnimation = breakEffect;
 			});
-			Bounds(barrel);
+			Bounds(barrel).spriteRenderer = graphic.GetComponent<SpriteRenderer>();
 			return barrel;
 		}
 
@@ -379,7 +377,7 @@ namespace Example.Scenes
 
 			GameObject gameOver = GameOverScreen(hud.transform);
 			GameObject pause = Make("Pause", hud.transform);
-			Label("Title", pause.transform, "PAUSE");
+			FixedLabel("Title", pause.transform, "PAUSE");
 			pause.SetActive(false);
 			GameObject continueScreen = Make("Continue", hud.transform);
 			UILabel countdown = Label("Countdown", continueScreen.transform);
@@ -490,13 +488,13 @@ namespace Example.Scenes
 			GameObject data = Make("Data", screen.transform);
 			GameObject unlock = Make("UnlockCharacter", screen.transform);
 			Add<TweenScaleIcon>(unlock, t => { t.targetScale = Vector3.one * 1.2f; t.runWhitin = 1; });
-			Label("Text", unlock.transform, "UNLOCK_CHARACTER");
+			FixedLabel("Text", unlock.transform, "UNLOCK_CHARACTER");
 			unlock.SetActive(false);
 			Add<GameOver>(screen, g =>
 			{
 				g.scoreValue = Label("Score", data.transform);
 				g.bestValue = Label("Best", data.transform);
-				g.newBest = Label("NewBest", data.transform, "NEW_BEST");
+				g.newBest = FixedLabel("NewBest", data.transform, "NEW_BEST");
 				g.coinsValue = Label("CoinsValue", data.transform);
 				g.coinSprite = SpriteWidget("CoinIcon", data.transform, "coin").transform;
 				g.dataTween = Slide(data, Vector3.zero, new Vector3(0, 0.3f, 0));

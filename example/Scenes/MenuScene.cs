@@ -128,7 +128,7 @@ namespace Example.Scenes
 			}
 			GameObject lockButton = Make("LockButton", screen.transform);
 			GameObject lockText = Make("LockText", lockButton.transform);
-			Label("Text", lockText.transform, "Collect the 7th daily reward");
+			FixedLabel("Text", lockText.transform, "LOCK_MASTER_PANDA");
 			selection.selectButton = Make("SelectButton", screen.transform);
 			selection.lockButton = lockButton;
 			selection.lockText = lockText;
@@ -230,6 +230,7 @@ namespace Example.Scenes
 				l.unlockBau = Make("Chest", unlocked.transform);
 				Add<Rotate>(Make("Glow", l.unlockBau.transform), r => r.axis = new Vector3(0, 0, 45));
 				l.locker = Make<TweenRotation>("Locker", l.unlockBau.transform, t => { t.to = new Vector3(0, 0, -90); t.duration = 1; t.enabled = false; });
+				l.locker.onFinished.Add(new EventDelegate(l.ShowCharacter));
 				UISprite white = SpriteWidget("WhiteScreen", unlocked.transform, "white");
 				l.whiteScreen = Add<TweenAlpha>(white.gameObject, t => { t.from = 1; t.to = 0; t.duration = 0.5f; t.enabled = false; });
 				l.characterUnlocked = Make("Character", unlocked.transform);

@@ -1,7 +1,8 @@
-// Stand-in for the cross-promotion server, which can't be had: it serves the promo descriptor
-// and a blank icon over HTTP on a free port of this machine (127.0.0.1). The host starts it and
-// points the promo controller at it.
+// Stand-in for the cross-promotion server, which can't be had: it serves the files of a folder
+// (the descriptor crosspromo.json and its icon) over HTTP on a free port of this machine
+// (127.0.0.1). The host starts it, names the folder and points the promo controller at it.
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -9,20 +10,8 @@ using System.Threading.Tasks;
 
 internal static class CrossPromoServer
 {
-	/// <summary>The descriptor (none: not found); "{server}" stands for the server's own address.</summary>
-	internal static string descriptor = Default;
-
-	internal const string Default = @"{
-  ""IsEnabled"": true,
-  ""App-Android"": { ""AppTitle"": ""Another Game"", ""IconUrl"": ""{server}icon.png"", ""Id"": ""com.example.anothergame"" },
-  ""FrameColor"": ""#FFCC00"",
-  ""NewTextColor"": ""#FF0000"",
-  ""PlayBtnColor"": ""#00AA00FF"",
-  ""PlayBtnTextColor"": ""#FFFFFF""
-}";
-
-	/// <summary>A blank 1 x 1 PNG.</summary>
-	static readonly byte[] icon = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+	/// <summary>The folder served; a file that isn't there answers not found.</summary>
+	internal static string folder;
 
 	static HttpListener listener;
 	static string address;
@@ -52,8 +41,10 @@ internal static class CrossPromoServer
 			HttpListenerContext context;
 			try { context = await listener.GetContextAsync(); }
 			catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException) { return; }
-			string path = context.Request.Url.AbsolutePath;
-			byte[] body = path == "/crosspromo.json" && descriptor != null ? Encoding.UTF8.GetBytes(descriptor.Replace("{server}", address)) : path == "/icon.png" ? icon : null;
+			string path = Path.Combine(folder, Path.GetFileName(context.Request.Url.AbsolutePath));
+			byte[] body = null;
+			if (File.Exists(path) && path.EndsWith(".json")) body = Encoding.UTF8.GetBytes(File.ReadAllText(path).Replace("{server}", address));
+			else if (File.Exists(path)) body = File.ReadAllBytes(path);
 			context.Response.StatusCode = body == null ? 404 : 200;
 			if (body != null) await context.Response.OutputStream.WriteAsync(body, 0, body.Length);
 			context.Response.Close();

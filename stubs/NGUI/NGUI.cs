@@ -1,6 +1,7 @@
 // Stand-in for the NGUI interface kit: widgets that keep their text, sprite, fill and colour,
-// UIButton, UIGrid, UICamera, UICenterOnChild, the tweens (they move their value over
-// `duration` seconds of real time) and Localization (reads the CSV text asset "Localization").
+// UILocalize (a label's text by key), UIButton, UIGrid, UICamera, UICenterOnChild, the tweens
+// (they move their value over `duration` seconds of real time, then call onFinished) and
+// Localization (reads the CSV text asset "Localization").
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -34,6 +35,14 @@ public class UI2DSprite : UIWidget
 {
 	public Sprite sprite2D;
 	public float fillAmount = 1f;
+}
+
+/// <summary>Gives its label the text of its key whenever it is enabled.</summary>
+public class UILocalize : MonoBehaviour
+{
+	public string key;
+
+	void OnEnable() { GetComponent<UILabel>().text = Localization.Get(key); }
 }
 
 public class UIButton : MonoBehaviour
@@ -71,7 +80,10 @@ public class UICamera : MonoBehaviour
 	}
 }
 
-/// <summary>A drag of a carousel that stops on one of its children; it starts on the first.</summary>
+/// <summary>
+/// A drag of a carousel that stops on one of its children; it starts on the first and centres
+/// again when it is enabled.
+/// </summary>
 public class UICenterOnChild : MonoBehaviour
 {
 	public delegate void OnCenterCallback(GameObject centeredObject);
@@ -79,6 +91,11 @@ public class UICenterOnChild : MonoBehaviour
 	public OnCenterCallback onCenter;
 
 	public GameObject centeredObject { get; private set; }
+
+	void OnEnable()
+	{
+		if (centeredObject != null) CenterOn(centeredObject.transform);
+	}
 
 	void Start()
 	{
@@ -97,10 +114,23 @@ public class UICenterOnChild : MonoBehaviour
 	}
 }
 
-/// <summary>Moves a value from `from` to `to` over `duration` seconds of real time.</summary>
+/// <summary>A method to call, as a scene wires it (a tween's onFinished).</summary>
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	readonly Callback callback;
+
+	public EventDelegate(Callback call) { callback = call; }
+
+	public void Execute() { callback(); }
+}
+
+/// <summary>Moves a value from `from` to `to` over `duration` seconds of real time, then calls onFinished.</summary>
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float factor;
 	int direction = 1;
@@ -129,7 +159,11 @@ public abstract class UITweener : MonoBehaviour
 		if (!playing) return;
 		factor = duration <= 0 ? (direction > 0 ? 1f : 0f) : Mathf.Clamp01(factor + direction * Time.unscaledDeltaTime / duration);
 		Sample(factor);
-		if ((direction > 0 && factor >= 1f) || (direction < 0 && factor <= 0f)) playing = false;
+		if ((direction > 0 && factor >= 1f) || (direction < 0 && factor <= 0f))
+		{
+			playing = false;
+			foreach (EventDelegate finished in onFinished.ToArray()) finished.Execute();
+		}
 	}
 
 	protected abstract void Sample(float f);

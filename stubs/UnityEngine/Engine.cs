@@ -56,7 +56,6 @@ namespace UnityEngine
 			UnityEngine.Purchasing.UnityPurchasing.EndSession();
 			SmartLocalization.LanguageManager.EndSession();
 			global::Localization.EndSession();
-			CrossPromoServer.descriptor = CrossPromoServer.Default;
 			pendingScene = -1;
 			activeScene = -1;
 			loading = 0;
@@ -167,6 +166,7 @@ namespace UnityEngine
 
 		static void Deactivate(GameObject go)
 		{
+			foreach (Component c in go.components.ToArray()) if (c is Collider2D collider) Physics2D.Separate(collider);
 			foreach (Component c in go.components.ToArray())
 			{
 				if (!(c is MonoBehaviour mb)) continue;
@@ -190,6 +190,7 @@ namespace UnityEngine
 
 		internal static void EnabledChanged(Behaviour b)
 		{
+			if (b is Collider2D collider && !collider.enabled) Physics2D.Separate(collider);
 			if (!(b is MonoBehaviour mb) || loading > 0 || !mb.awoken || !mb.gameObject.activeInHierarchy) return;
 			if (mb.enabled && !mb.onEnableCalled)
 			{
@@ -318,6 +319,7 @@ namespace UnityEngine
 			{
 				if (entry.Value > time) continue;
 				destroyQueue.Remove(entry);
+				Separate(entry.Key);
 				DestroyNow(entry.Key);
 			}
 			foreach (AsyncOperation op in asyncLoads.ToArray())
@@ -343,6 +345,13 @@ namespace UnityEngine
 		internal static void ScheduleDestroy(Object obj, float delay)
 		{
 			destroyQueue.Add(new KeyValuePair<Object, double>(obj, time + Math.Max(0f, delay)));
+		}
+
+		/// <summary>Colliders destroyed in play leave their triggers first, their components still there.</summary>
+		static void Separate(Object obj)
+		{
+			if (obj is GameObject go) foreach (Collider2D c in go.GetComponentsInChildren<Collider2D>(true)) Physics2D.Separate(c);
+			else if (obj is Collider2D collider) Physics2D.Separate(collider);
 		}
 
 		internal static void DestroyNow(Object obj)

@@ -153,6 +153,22 @@ namespace UnityEngine
 			{
 				bool trigger = contacts[(a, b)];
 				contacts.Remove((a, b));
+				if (!trigger || a.destroyed || b.destroyed) continue;
+				Send(a, "OnTriggerExit2D", b);
+				Send(b, "OnTriggerExit2D", a);
+			}
+		}
+
+		/// <summary>A collider disabled or about to be destroyed leaves its triggers at once.</summary>
+		internal static void Separate(Collider2D collider)
+		{
+			List<(Collider2D, Collider2D)> gone = new List<(Collider2D, Collider2D)>();
+			foreach ((Collider2D, Collider2D) key in contacts.Keys)
+				if (key.Item1 == (object)collider || key.Item2 == (object)collider) gone.Add(key);
+			foreach ((Collider2D a, Collider2D b) in gone)
+			{
+				bool trigger = contacts[(a, b)];
+				contacts.Remove((a, b));
 				if (!trigger) continue;
 				Send(a, "OnTriggerExit2D", b);
 				Send(b, "OnTriggerExit2D", a);
