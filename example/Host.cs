@@ -30,8 +30,6 @@ namespace Example
 			Engine.LoadSceneNow(0);
 		}
 
-		public static int ActiveScene { get { return SceneManager.GetActiveScene().buildIndex; } }
-
 		public void Quit() { Engine.Quit(); }
 
 		public void Frames(int count)
@@ -144,8 +142,10 @@ namespace Example
 			Frames(1);
 		}
 
-		/// <summary>A name, or a path of names from an object of the first name; inactive ones too.</summary>
-		/// <summary>Active objects first; with a type, the first that has such a component.</summary>
+		/// <summary>
+		/// A name, or a path of names from an object of the first name; inactive ones too, active
+		/// objects first; with a type, the first that has such a component.
+		/// </summary>
 		public static GameObject Find(string path, Type withComponent = null)
 		{
 			string[] parts = path.Split(new[] { '/' }, 2);

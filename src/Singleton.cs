@@ -18,7 +18,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 		}
 	}
 
-	protected void Awake()
+	void Awake()
 	{
 		instance = this as T;
 	}

@@ -29,7 +29,7 @@ namespace Tests
 			s.Run("wait 2");
 			Assert.Equal(countdown, HUDController.Instance.continueCountdown.text);
 
-			Transform water = GameObject.Find("Water").transform;
+			Transform water = Example.Host.Find("Water").transform;
 			s.Run("click Popup Popup.OkClicked");
 			Assert.Equal(50, Wallet.TotalFunds);
 			Assert.Contains("Sound: Reviving", s.Output);

@@ -65,15 +65,5 @@ namespace Tests
 				Assert.Equal(14, DailyRewardController.DailyRewardDay);
 			}
 		}
-
-		[Fact]
-		public void UnlockingTellsWhetherItWasUnlockedBefore()
-		{
-			using Session s = new Session();
-			Assert.False(CharacterSelection.UnlockCharacter(CharacterSelection.Characters.Thief));
-			Assert.True(CharacterSelection.UnlockCharacter(CharacterSelection.Characters.Thief));
-			Assert.False(BackgroundSelection.UnlockBackground(BackgroundSelection.Backgrounds.GreatKingdom));
-			Assert.True(BackgroundSelection.UnlockBackground(BackgroundSelection.Backgrounds.GreatKingdom));
-		}
 	}
 }

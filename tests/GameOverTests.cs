@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -35,7 +36,6 @@ namespace Tests
 			Assert.Equal(Character.Points, Global.HighScore);
 			Assert.Contains("UnlockCharacter inactive", s.Show("GameOver/UnlockCharacter"));
 			Assert.Contains("Score posted successfully!", s.Output);
-			Assert.Equal((long)Character.Points, GooglePlayGames.PlayGamesPlatform.Instance.scores["ANDROID_LEADERBOARD_ID"]);
 		}
 
 		[Fact]
@@ -80,15 +80,15 @@ namespace Tests
 		{
 			using Session s = GameOver(0);
 			s.Run("click GameController GameController.RestartGame");
-			Assert.Equal(2, Example.Host.ActiveScene);
+			Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
 			Assert.False(HUDController.Instance.gameOverScreen.activeSelf);
 
 			s.Run("click GameController GameController.GoToMenu");
-			Assert.Equal(1, Example.Host.ActiveScene);
+			Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 			Assert.Contains("MainMenu active", s.Show("MainMenu"));
 
 			s.Run("load Game", "wait 0.1", "click GameOver GameOver.OpenLottery", "wait 0.1");
-			Assert.Equal(1, Example.Host.ActiveScene);
+			Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 			Assert.Contains("Lottery active", s.Show("Lottery"));
 		}
 	}

@@ -17,7 +17,7 @@ namespace Tests
 			s.Run("prefs highscore=50.0", "prefs RUN_TUTORIAL=0", "load Game", "wait 0.5");
 			Transform camera = Camera.main.transform;
 			Assert.NotEqual(new Vector3(0, 2.5f, -10), camera.localPosition);
-			Assert.Equal(50f, GameObject.Find("BestLine").transform.position.y);
+			Assert.Equal(50f, Example.Host.Find("BestLine").transform.position.y);
 
 			HUDController hud = HUDController.Instance;
 			TweenPosition firstLine = hud.missions.transform.Find("Mission1").GetComponent<TweenPosition>();

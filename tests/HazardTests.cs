@@ -98,7 +98,7 @@ namespace Tests
 		{
 			using Session s = new Session();
 			s.Play();
-			Transform water = GameObject.Find("Water").transform;
+			Transform water = Example.Host.Find("Water").transform;
 			Assert.True(s.Until(() => water.GetComponent<Water>().enabled));
 			float y = water.position.y;
 			s.Run("wait 2");

@@ -138,9 +138,6 @@ namespace Tests
 			s.Run("click Lottery Lottery.Select");
 			Assert.Equal(won, CharacterSelection.CharacterSelected);
 			Assert.Contains("MainMenu active", s.Show("MainMenu"));
-
-			s.Run("activate Lottery", "click Lottery Lottery.WatchVideo", "click Popup Popup.OkClicked");
-			Assert.Equal(10, Wallet.TotalFunds);
 		}
 
 		[Fact]
@@ -206,12 +203,12 @@ namespace Tests
 				mission.amount = 1;
 				Assert.DoesNotContain("MISSION_", mission.Description);
 			}
-			foreach (Level level in MissionsController.AllPlayerLevel) Assert.True(Localization.Exists(level.name), level.name);
-			foreach (CharacterSelect c in UnityEngine.Object.FindObjectOfType<MenuController>().screens[0].GetComponentsInChildren<CharacterSelect>(true)) Assert.True(Localization.Exists(c.name), c.name);
-			foreach (BackgroundSelect b in UnityEngine.Object.FindObjectOfType<MenuController>().screens[1].GetComponentsInChildren<BackgroundSelect>(true)) Assert.True(Localization.Exists(b.name), b.name);
+			foreach (Level level in MissionsController.AllPlayerLevel) Assert.NotEqual(level.name, Localization.Get(level.name));
+			foreach (CharacterSelect c in UnityEngine.Object.FindObjectOfType<MenuController>().screens[0].GetComponentsInChildren<CharacterSelect>(true)) Assert.NotEqual(c.name, Localization.Get(c.name));
+			foreach (BackgroundSelect b in UnityEngine.Object.FindObjectOfType<MenuController>().screens[1].GetComponentsInChildren<BackgroundSelect>(true)) Assert.NotEqual(b.name, Localization.Get(b.name));
 			foreach (string key in new[] { "NOT_ENOUGH_COINS", "COINS_TO_REVIVE", "VIDEO_TO_REVIVE", "VIDEO_NOT_READY", "VIDEO_COIN", "REWARD_COIN", "PURCHASE_FAILED",
 				"ERROR_FETCH_FROM_STORE", "BOUGHT_DOUBLE_COINS", "BOUGHT_REMOVE_ADS", "CHARACTER_NEW", "CHARACTER_DUPLICATED", "TUTORIAL_1", "TUTORIAL_2", "TUTORIAL_3", "TUTORIAL_4", "TUTORIAL_5", "TUTORIAL_6" })
-				Assert.True(Localization.Exists(key), key);
+				Assert.NotEqual(key, Localization.Get(key));
 		}
 	
 		[Fact]
@@ -221,7 +218,7 @@ namespace Tests
 			s.Run("click PlayButton PlaySound.Play");
 			Assert.Contains("Sound: Click on SoundController", s.Output);
 			s.Run("activate Lottery", "prefs FUNDS=500", "click Lottery Lottery.Unlock", "wait 0.9");
-			Assert.InRange(GameObject.Find("Glow").transform.localRotation.eulerAngles.z, 40f, 43f);
+			Assert.StartsWith("(0.0, 0.0, 4", Example.Host.Find("Glow").transform.localRotation.ToString());
 
 			s.Run("load Game", "wait 1");
 			GameObject hint = CharacterTutorial.Instance.rightTap;

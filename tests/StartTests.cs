@@ -1,5 +1,5 @@
 using UnityEngine;
-using Example;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -13,10 +13,10 @@ namespace Tests
 			float timeToChange = Object.FindObjectOfType<LogoScreen>().timeToChange;
 
 			s.Host.Wait(timeToChange - 0.1f);
-			Assert.Equal(0, Host.ActiveScene);
+			Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
 			s.Host.Wait(0.2f);
 
-			Assert.Equal(1, Host.ActiveScene);
+			Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 			Assert.Contains("Mission sorted", s.Output);
 			Assert.Contains("Loading...", s.Output);
 			Assert.NotNull(SaveManager.Instance);
@@ -31,7 +31,8 @@ namespace Tests
 			Assert.Equal(50, PlayerPrefs.GetInt("FUNDS"));
 
 			string version = Object.FindObjectOfType<VersionControl>().version;
-			PlayerPrefs.DeleteKey(version);
+			PlayerPrefs.DeleteAll();
+			s.Run("prefs FUNDS=50");
 			s.Restart();
 
 			Assert.Equal(0, PlayerPrefs.GetInt("FUNDS"));

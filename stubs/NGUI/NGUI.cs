@@ -11,11 +11,9 @@ public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
 	public int width = 100;
-	public int height = 100;
 
 	public float alpha
 	{
-		get { return color.a; }
 		set { color.a = value; }
 	}
 }
@@ -221,17 +219,10 @@ public static class Localization
 
 	public static string language
 	{
-		get { return current; }
 		set { current = value; }
 	}
 
 	internal static void EndSession() { current = "English"; }
-
-	public static bool Exists(string key)
-	{
-		Load();
-		return table.ContainsKey(key);
-	}
 
 	public static string Get(string key)
 	{

@@ -14,23 +14,11 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
-	public class AdFailedToLoadEventArgs : EventArgs
-	{
-		public string Message { get; set; }
-	}
+	public class AdFailedToLoadEventArgs : EventArgs { }
 
 	public class CustomNativeEventArgs : EventArgs { }
 
-	public class Reward : EventArgs
-	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
-	}
-
-	public static class MobileAds
-	{
-		public static void Initialize(string appId) { }
-	}
+	public class Reward : EventArgs { }
 
 	public enum AdPosition { Top, Bottom }
 
@@ -44,7 +32,6 @@ namespace GoogleMobileAds.Api
 	{
 		bool loaded, asked;
 
-		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<EventArgs> OnAdClosed;
 
 		protected abstract string Kind { get; }
@@ -60,7 +47,6 @@ namespace GoogleMobileAds.Api
 				asked = false;
 				loaded = true;
 				Console.WriteLine("Ad loaded: " + Kind);
-				OnAdLoaded?.Invoke(this, EventArgs.Empty);
 			});
 		}
 
@@ -93,7 +79,7 @@ namespace GoogleMobileAds.Api
 		{
 			if (!TakeLoaded()) return;
 			Console.WriteLine("Ad shown: rewarded video, reward given");
-			OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+			OnAdRewarded?.Invoke(this, new Reward());
 			Close();
 		}
 	}
@@ -112,8 +98,6 @@ namespace GoogleMobileAds.Api
 			Console.WriteLine("Ad shown: interstitial");
 			Close();
 		}
-
-		public void Destroy() { }
 	}
 
 	public class BannerView : Ad
@@ -125,6 +109,5 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request) { Load(); }
 		public void Show() { Console.WriteLine("Ad banner shown"); }
 		public void Hide() { Console.WriteLine("Ad banner hidden"); }
-		public void Destroy() { }
 	}
 }

@@ -46,8 +46,6 @@ namespace GooglePlayGames
 
 		public ILocalUser localUser { get { return user; } }
 
-		public void SignOut() { user.authenticated = false; }
-
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			if (user.authenticated)
@@ -119,7 +117,6 @@ namespace GooglePlayGames
 
 		class Score : IScore
 		{
-			public string leaderboardID { get; set; }
 			public long value { get; set; }
 			public string formattedValue { get { return value.ToString(); } }
 		}
@@ -136,7 +133,7 @@ namespace GooglePlayGames
 			public void LoadScores(Action<bool> callback)
 			{
 				bool found = platform.user.authenticated && id != null && platform.scores.ContainsKey(id);
-				if (found) localUserScore = new Score { leaderboardID = id, value = platform.scores[id] };
+				if (found) localUserScore = new Score { value = platform.scores[id] };
 				callback?.Invoke(found);
 			}
 		}

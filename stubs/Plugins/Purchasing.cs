@@ -11,17 +11,7 @@ namespace UnityEngine.Purchasing
 
 	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
-	public enum PurchaseFailureReason
-	{
-		PurchasingUnavailable,
-		ExistingPurchasePending,
-		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
-		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown
-	}
+	public enum PurchaseFailureReason { PurchasingUnavailable, PaymentDeclined }
 
 	public class ProductDefinition
 	{
@@ -34,7 +24,6 @@ namespace UnityEngine.Purchasing
 		public string localizedTitle { get; internal set; }
 		public string localizedDescription { get; internal set; }
 		public decimal localizedPrice { get; internal set; }
-		public string localizedPriceString { get { return "$" + localizedPrice.ToString("0.00"); } }
 	}
 
 	public class Product
@@ -42,15 +31,11 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition definition { get; internal set; }
 		public ProductMetadata metadata { get; internal set; }
 		public bool hasReceipt { get; internal set; }
-		public string receipt { get; internal set; }
-		public bool availableToPurchase { get { return true; } }
 	}
 
 	public class ProductCollection
 	{
 		internal readonly List<Product> list = new List<Product>();
-
-		public Product[] all { get { return list.ToArray(); } }
 
 		public Product WithID(string id)
 		{
@@ -70,8 +55,6 @@ namespace UnityEngine.Purchasing
 	{
 		ProductCollection products { get; }
 		void InitiatePurchase(Product product);
-		void InitiatePurchase(string productId);
-		void ConfirmPendingPurchase(Product product);
 	}
 
 	public interface IStoreListener
@@ -135,8 +118,6 @@ namespace UnityEngine.Purchasing
 
 		public ProductCollection products { get { return collection; } }
 
-		public void InitiatePurchase(string productId) { InitiatePurchase(collection.WithID(productId)); }
-
 		public void InitiatePurchase(Product product)
 		{
 			if (product == null) return;
@@ -150,7 +131,5 @@ namespace UnityEngine.Purchasing
 			if (product.definition.type != ProductType.Consumable) product.hasReceipt = true;
 			listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
 		}
-
-		public void ConfirmPendingPurchase(Product product) { }
 	}
 }

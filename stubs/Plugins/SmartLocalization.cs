@@ -1,4 +1,4 @@
-// Stand-in for SmartLocalization's LanguageManager: it keeps the chosen language.
+// Stand-in for SmartLocalization's LanguageManager: it prints the language chosen.
 using UnityEngine;
 
 namespace SmartLocalization
@@ -9,11 +9,8 @@ namespace SmartLocalization
 
 		public static LanguageManager Instance { get { return instance ?? (instance = new LanguageManager()); } }
 
-		public string LoadedLanguage { get; private set; } = "en";
-
 		public void ChangeLanguage(string languageCode)
 		{
-			LoadedLanguage = languageCode;
 			Debug.Log("Language: " + languageCode);
 		}
 

@@ -92,7 +92,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Write(message); }
-		public static void LogWarning(object message) { Write("WARNING: " + message); }
 		public static void LogError(object message) { Write("ERROR: " + message); }
 		public static void LogException(Exception e) { Engine.LogException(e); }
 
@@ -143,7 +142,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
 
 		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
@@ -181,7 +179,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SystemLanguage { English, Portuguese, Italian, German, French, Spanish, Unknown }
+	public enum SystemLanguage { English, Portuguese, Italian, German, French, Spanish }
 
 	public static class Application
 	{
@@ -211,7 +209,7 @@ namespace UnityEngine
 		public static int height { get { return 1280; } }
 	}
 
-	public enum KeyCode { None, LeftArrow, RightArrow, UpArrow, DownArrow, Escape, Space }
+	public enum KeyCode { LeftArrow, RightArrow, UpArrow, DownArrow }
 
 	/// <summary>A mouse (one finger) and the keys, set by the host for the next frame.</summary>
 	public static class Input
@@ -332,7 +330,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public int buildIndex { get; internal set; }
-		public string name { get; internal set; }
 	}
 
 	public static class SceneManager
@@ -358,7 +355,7 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene()
 		{
-			return new Scene { buildIndex = Engine.activeScene, name = Engine.SceneName(Engine.activeScene) };
+			return new Scene { buildIndex = Engine.activeScene };
 		}
 	}
 }

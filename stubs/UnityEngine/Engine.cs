@@ -175,7 +175,7 @@ namespace UnityEngine
 					mb.onEnableCalled = false;
 					Send(mb, "OnDisable");
 				}
-				StopCoroutines(mb, null);
+				StopCoroutines(mb);
 			}
 			foreach (Transform child in go.transform.children.ToArray()) Deactivate(child.gameObject);
 		}
@@ -391,7 +391,7 @@ namespace UnityEngine
 					Send(mb, "OnDisable");
 				}
 				if (mb.awoken) Send(mb, "OnDestroy");
-				StopCoroutines(mb, null);
+				StopCoroutines(mb);
 				behaviours.Remove(mb);
 			}
 			c.destroyed = true;
@@ -413,11 +413,11 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
 			{
-				if (c.owner != owner || (routine != null && c.routine != routine)) continue;
+				if (c.owner != owner) continue;
 				c.done = true;
 				coroutines.Remove(c);
 			}
@@ -503,7 +503,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false);
-					if (f.IsNotSerialized || (!serialized && !engineType) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if ((!serialized && !engineType) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}
 			}

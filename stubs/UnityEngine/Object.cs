@@ -32,11 +32,6 @@ namespace UnityEngine
 
 		public override string ToString() { return name; }
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Engine.Clone(original, null, null, null);
-		}
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Engine.Clone(original, position, rotation, null);
@@ -90,9 +85,6 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public GameObject gameObject { get { return this; } }
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name, params Type[] types)
 		{
@@ -176,13 +168,6 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in Engine.objects)
-				if (go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -193,7 +178,7 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+		public string tag { get { return owner.tag; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
@@ -233,14 +218,10 @@ namespace UnityEngine
 			if (routine != null) routine.done = true;
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, routine);
-		}
 
 		public void StopAllCoroutines()
 		{
-			Engine.StopCoroutines(this, null);
+			Engine.StopCoroutines(this);
 		}
 	}
 

@@ -82,15 +82,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class Renderer : Component
-	{
-		public bool enabled = true;
-	}
-
-	public class SpriteRenderer : Renderer
+	public class SpriteRenderer : Component
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 
 		public Bounds bounds
 		{
@@ -198,18 +192,14 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		public float volume = 1f;
-		float playingUntil = -1f;
-
-		public bool isPlaying { get { return playingUntil >= 0 && (loop || Time.realtimeSinceStartup < playingUntil); } }
 
 		public void Play()
 		{
 			if (clip == null) return;
-			playingUntil = Time.realtimeSinceStartup + clip.length;
 			if (!mute) Console.WriteLine("Sound: " + clip.name + (loop ? " (loop)" : "") + " on " + name + " at volume " + volume.ToString("0.##"));
 		}
 
-		public void Stop() { playingUntil = -1f; }
+		public void Stop() { }
 
 		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
 		{
