@@ -149,14 +149,17 @@ namespace UnityEngine
 				}
 			}
 
-			foreach ((Collider2D a, Collider2D b) in exited)
-			{
-				bool trigger = contacts[(a, b)];
-				contacts.Remove((a, b));
-				if (!trigger || a.destroyed || b.destroyed) continue;
-				Send(a, "OnTriggerExit2D", b);
-				Send(b, "OnTriggerExit2D", a);
-			}
+			foreach ((Collider2D a, Collider2D b) in exited) Part(a, b);
+		}
+
+		/// <summary>The pair's contact ends: a trigger's exit goes to both, unless either is already destroyed.</summary>
+		static void Part(Collider2D a, Collider2D b)
+		{
+			bool trigger = contacts[(a, b)];
+			contacts.Remove((a, b));
+			if (!trigger || a.destroyed || b.destroyed) return;
+			Send(a, "OnTriggerExit2D", b);
+			Send(b, "OnTriggerExit2D", a);
 		}
 
 		/// <summary>A collider disabled or about to be destroyed leaves its triggers at once.</summary>
@@ -165,14 +168,7 @@ namespace UnityEngine
 			List<(Collider2D, Collider2D)> gone = new List<(Collider2D, Collider2D)>();
 			foreach ((Collider2D, Collider2D) key in contacts.Keys)
 				if (key.Item1 == (object)collider || key.Item2 == (object)collider) gone.Add(key);
-			foreach ((Collider2D a, Collider2D b) in gone)
-			{
-				bool trigger = contacts[(a, b)];
-				contacts.Remove((a, b));
-				if (!trigger) continue;
-				Send(a, "OnTriggerExit2D", b);
-				Send(b, "OnTriggerExit2D", a);
-			}
+			foreach ((Collider2D a, Collider2D b) in gone) Part(a, b);
 		}
 
 		static (Collider2D, Collider2D) Key(Collider2D a, Collider2D b)
