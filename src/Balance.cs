@@ -58,16 +58,14 @@ public class Balance : Singleton<Balance>
             }
         }
 
-        // Dereferences result, so a null pick throws here.
-        Debug.Log("Block sorted: " + result.id);
+        Debug.Log("Block sorted: " + result?.id);
 
         return result;
     }
 
     public static Obstacle GetObstacleByID(int obstacleID)
     {
-        // A byte index caps the scan at 255 entries; more would loop forever.
-        for (byte i = 0; i < Instance.gameBalance.obstacles.Count; i++)
+        for (int i = 0; i < Instance.gameBalance.obstacles.Count; i++)
         {
             if (Instance.gameBalance.obstacles[i].id == obstacleID)
             {
@@ -82,7 +80,7 @@ public class Balance : Singleton<Balance>
 
     public static Block GetBlockByID(int blockID)
     {
-        for (byte i = 0; i < Instance.gameBalance.blocks.Count; i++)
+        for (int i = 0; i < Instance.gameBalance.blocks.Count; i++)
         {
             if (Instance.gameBalance.blocks[i].id == blockID)
             {

@@ -27,14 +27,14 @@ public class CameraShake : MonoBehaviour
     {
         float elapsed = 0.0f;
 
-        Vector3 originalPos = transform.localPosition;
+        Vector3 offset = Vector3.zero;
 
         // Ends by real time, so the shake lasts its full length even while time is scaled down.
         float endShakeTime = Time.realtimeSinceStartup + duration;
 
         while (Time.realtimeSinceStartup < endShakeTime)
         {
-            elapsed += Time.deltaTime;          
+            elapsed += Time.unscaledDeltaTime;          
 
             float percentComplete = elapsed / duration;         
             // Full strength for the first 75% of the shake, then fades to zero, e.g. at 87.5% the
@@ -47,12 +47,13 @@ public class CameraShake : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            transform.localPosition = originalPos + new Vector3(x, y, 0);
+            // Only this shake's own offset is swapped, so overlapping shakes add up and undo.
+            transform.localPosition += new Vector3(x, y, 0) - offset;
+            offset = new Vector3(x, y, 0);
 
             yield return null;
         }
 
-        // Returns to the position saved at the start, so overlapping shakes can leave an offset.
-        transform.localPosition = originalPos;
+        transform.localPosition -= offset;
     }
 }

@@ -367,11 +367,11 @@ public class Character : Singleton<Character>
             float scaleVel = (targetScale - character.localScale.x) / timeToChangeSide;
 
             isInTransition = true;
-            while ((currentSide == Side.Left && character.localScale.x > targetScale) ||
-                   (currentSide == Side.Right && character.localScale.x < targetScale))
+            while (((currentSide == Side.Left) != reversed && character.localScale.x > targetScale) ||
+                   ((currentSide == Side.Right) != reversed && character.localScale.x < targetScale))
             {
                 // A reverse request turns the animation back toward the starting side; reversed
-                // keeps currentSide unchanged.
+                // keeps currentSide unchanged and turns the loop's test around with it.
                 if (reverseChangeSide)
                 {
                     reversed = true;

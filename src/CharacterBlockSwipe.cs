@@ -51,9 +51,9 @@ public class CharacterBlockSwipe : MonoBehaviour
             character.CanChangeSide = true;
         }
 
-        if (col.gameObject.tag == "Enemy")
+        // Only the target leaving clears it, so an enemy that came in after it stays the target.
+        if (col.gameObject.tag == "Enemy" && character.otherSideEnemy == col.gameObject.GetComponentInParent<Enemy>())
         {
-            // Clears the target whichever enemy leaves, even if another one is still inside.
             character.otherSideEnemy = null;
         }
     }

@@ -44,7 +44,7 @@ public class GameBalance
     void ArrangeArrays()
     {
         Block blockObj = null;
-        for (byte i = 0; i < blocks.Count; i++)
+        for (int i = 0; i < blocks.Count; i++)
         {
             Block item = blocks[i];
 
@@ -55,16 +55,14 @@ public class GameBalance
 
             if (item.id < 0)
             {
-                // Removing shifts the list, so i is stepped back to revisit the same index; with a
-                // byte counter at 0 the decrement wraps to 255 and the loop's increment brings it
-                // back to 0.
+                // Removing shifts the list, so i is stepped back to revisit the same index.
                 blocks.Remove(item);
                 i--;
             }
         }
 
         Tier tierObj = null;
-        for (byte i = 0; i < tiers.Count; i++)
+        for (int i = 0; i < tiers.Count; i++)
         {
             Tier item = tiers[i];
 
@@ -81,7 +79,7 @@ public class GameBalance
         }
 
         RestTier restTierObj = null;
-        for (byte i = 0; i < restTiers.Count; i++)
+        for (int i = 0; i < restTiers.Count; i++)
         {
             RestTier item = restTiers[i];
 
@@ -105,7 +103,7 @@ public class Obstacle
     public int id;
     public Type item;
     /// <summary>
-    /// Pipe-separated floats, e.g. "1.5|2" gives [1.5, 2]; float.Parse uses the current culture.
+    /// Pipe-separated floats, e.g. "1.5|2" gives [1.5, 2], read with a dot whatever the device's culture.
     /// </summary>
     [XmlElement("valores")]
     public string Valores
@@ -116,7 +114,7 @@ public class Obstacle
             _valuesLoaded = value;
             // An empty string leaves values unchanged.
             if(_valuesLoaded != string.Empty)
-                values = _valuesLoaded.Split('|').Select(x => float.Parse(x)).ToArray();
+                values = _valuesLoaded.Split('|').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
         }
     }
     public float[] values;

@@ -25,6 +25,10 @@ public class MissionCompletedPopup : MonoBehaviour
     void OnEnable()
     {
         MissionsController.MissionCompleted += NewMissionCompleted;
+
+        // A notice cut short by a disable is shown again from its start.
+        if (isShowing)
+            StartCoroutine(ShowMissionCompleted());
     }
 
     void OnDisable()

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Drifts sideways at a random speed and jumps back to the left when out of screen.
+/// Drifts sideways at a random speed and jumps back to the side it drifts from when out of screen.
 /// </summary>
 public class Nuvem : MonoBehaviour
 {
@@ -36,7 +36,7 @@ public class Nuvem : MonoBehaviour
     void Reposition(CheckBounds.Side side) //Reposiciona a nuvem para repetir no cenário
     {
         // Only x is reset, so each cloud keeps its height and depth.
-        Vector3 pos = new Vector3(minPos.x,
+        Vector3 pos = new Vector3(vel.x < 0 ? Camera.main.ViewportToWorldPoint(new Vector3(1.2f, 0)).x : minPos.x,
             this.transform.position.y, this.transform.position.z); //Captura o posição atual e repassa
 
         this.transform.position = pos; //Atualiza a nova posição

@@ -9,6 +9,13 @@ public class TweenScaleIcon : MonoBehaviour
 	public Vector3 targetScale = Vector3.one;
 	public float duration = 0.5f;
 
+	Vector3 initialScale;
+
+	void Awake ()
+	{
+		initialScale = transform.localScale;
+	}
+
 	void OnDisable ()
 	{
 		StopAllCoroutines ();
@@ -29,7 +36,6 @@ public class TweenScaleIcon : MonoBehaviour
 	IEnumerator Animate()
 	{
 
-		Vector3 initialScale = transform.localScale;
 		while (true) {
 			float counter = 0.0f;
 			while(counter < duration)

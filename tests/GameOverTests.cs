@@ -49,6 +49,9 @@ namespace Tests
 			Assert.Contains("Best: \"1000m\"", shown);
 			Assert.Contains("NewBest: \"New best!\" (hidden)", shown);
 			Assert.Contains("UnlockCharacter active", s.Show("GameOver/UnlockCharacter"));
+
+			s.Run("deactivate GameOver/UnlockCharacter", "activate GameOver/UnlockCharacter", "wait 0.25", "deactivate GameOver/UnlockCharacter", "activate GameOver/UnlockCharacter", "wait 1.5");
+			Assert.Equal(Vector3.one, Example.Host.Find("GameOver/UnlockCharacter").transform.localScale);
 		}
 
 		[Fact]

@@ -78,7 +78,7 @@ namespace Tests
 			s.Play();
 			Transform totem = Spawner.ForceSpawn(Obstacle.Type.Obstacle, null, Block.Side.Right).transform;
 			Assert.True(s.Until(() => Hero.sprite.position.y > totem.position.y - 1.5f));
-			s.Run("key RIGHT", "wait 1.2");
+			s.Run("key RIGHT", "wait 1.3");
 
 			Assert.Equal(Character.Side.Left, Hero.currentSide);
 			Assert.Equal(1f, Hero.character.localScale.x);
@@ -139,6 +139,7 @@ namespace Tests
 
 			Assert.Equal(0f, Character.Energy);
 			Assert.DoesNotContain(Object.FindObjectsOfType<CheckBounds>(), b => b.GetComponent<Nuvem>() == null);
+			Assert.Equal(new Vector3(0, 2.5f, -10), Camera.main.transform.localPosition);
 		}
 
 		[Fact]

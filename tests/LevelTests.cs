@@ -29,9 +29,12 @@ namespace Tests
 		public void BlocksFollowOneAnotherAsTheHeroClimbs()
 		{
 			using Session s = new Session();
-			s.Run("prefs RUN_TUTORIAL=0", "load Game", "wait 0.1");
+			s.Run("prefs RUN_TUTORIAL=0", "load Game");
+			Nuvem leftward = Object.FindObjectOfType<Nuvem>();
+			leftward.minVel = leftward.maxVel = -2;
+			s.Run("wait 0.1");
 			Balance.Instance.gameBalance = GameBalance.LoadFromText(CoinsOnly);
-			Transform[] clouds = Object.FindObjectsOfType<Nuvem>().Select(n => n.transform).ToArray();
+			Transform[] clouds = Object.FindObjectsOfType<Nuvem>().Where(n => n != leftward).Select(n => n.transform).ToArray();
 			float[] cloudX = clouds.Select(c => c.localPosition.x).ToArray();
 			Transform firstTotem = Object.FindObjectOfType<SpawnHandler>().totens[0];
 			int ends = 0;
@@ -48,6 +51,7 @@ namespace Tests
 			float bottom = Camera.main.ViewportToWorldPoint(Vector3.zero).y;
 			Assert.DoesNotContain(Object.FindObjectsOfType<CheckBounds>(), b => b.spriteRenderer != null && b.spriteRenderer.bounds.max.y < bottom - 1);
 			Assert.Contains(Enumerable.Range(0, clouds.Length), i => clouds[i].localPosition.x < cloudX[i]);
+			Assert.InRange(Camera.main.WorldToViewportPoint(leftward.transform.position).x, -0.5f, 1.5f);
 		}
 
 		[Fact]
@@ -62,6 +66,16 @@ namespace Tests
 			Assert.Equal(new[] { 1, 0 }, balance.tiers[0].blocks.Select(b => b.blockID));
 			Assert.Equal(new[] { 1f }, balance.obstacles[0].values);
 			Assert.Equal(3, balance.restTiers[0].betweenBlocks);
+
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("pt-BR");
+			try { Assert.Equal(new[] { 1.5f, 2f }, GameBalance.LoadFromText(CoinsOnly.Replace("<valores>1<", "<valores>1.5|2<")).obstacles[0].values); }
+			finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+
+			string manyBlocks = string.Concat(Enumerable.Range(0, 300).Select(i => "<block><id>" + i + "</id><obstacleID>0</obstacleID><distance>1</distance><side>Left</side></block>"));
+			balance = GameBalance.LoadFromText(CoinsOnly.Replace("<blocks>", "<blocks>" + manyBlocks));
+			Assert.Equal(302, balance.blocks.Count);
+			Assert.All(balance.blocks.Take(300), b => Assert.Single(b.obstacles));
 		}
 
 		[Fact]
@@ -80,6 +94,7 @@ namespace Tests
 			Hero.transform.position = new Vector3(0, 2000, 0);
 			s.Host.Frames(1);
 			Assert.Null(Balance.SortBlock());
+			Assert.Null(Balance.SortRestBlock());
 			Assert.Equal(0, Balance.RestBlockIdleCount);
 		}
 
