@@ -401,7 +401,7 @@ public class Character : Singleton<Character>
         finalScale.x = targetScale;
         character.localScale = finalScale;
 
-        GameObject effect = Instantiate(changeSidePrefab, transform.position, Quaternion.identity) as GameObject;
+        GameObject effect = Instantiate(changeSidePrefab, transform.position, Quaternion.identity);
         effect.transform.localScale = character.localScale;
 
         if (!reversed)

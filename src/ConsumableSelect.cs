@@ -37,12 +37,9 @@ public class ConsumableSelect : MonoBehaviour
 		controller.Clear();
 
 		if (GetQuantity() == 0) {
-			UISprite sp = bgSprite;
-			Color c = disabledColor;
-			iconSprite.color = c;
-			c = disabledColor;
-			quantity.color = c;
-			sp.color = c;
+			iconSprite.color = disabledColor;
+			quantity.color = disabledColor;
+			bgSprite.color = disabledColor;
 		}
 
 		// With a quantity of 0 the button is greyed and cannot be pressed.

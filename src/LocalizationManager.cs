@@ -20,7 +20,6 @@ public class LocalizationManager : MonoBehaviour
 			Destroy (gameObject);
 		}
 	
-		SmartLocalization.LanguageManager languageManager = SmartLocalization.LanguageManager.Instance;
 		CheckLanguage();
 	}
 

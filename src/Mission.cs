@@ -16,7 +16,7 @@ public class Mission
 		set { PlayerPrefs.SetInt(type.ToString() + amount, value); }
 	}
 	public string Description { get { return GetDescription(); } }
-	public int reward { get { int r = (int)difficulty; return r; } }
+	public int reward { get { return (int)difficulty; } }
 	
 	public string ToString()
 	{

@@ -97,7 +97,7 @@ public class SpawnHandler : MonoBehaviour
             // Each item's distance is counted from the item before it, so positions stack up
             // through the block and across blocks.
             lastObjectSpawnedPosition += item.distance;
-            var obj = Instantiate(prefab, new Vector3(0, lastObjectSpawnedPosition, 0), Quaternion.identity) as GameObject;
+            var obj = Instantiate(prefab, new Vector3(0, lastObjectSpawnedPosition, 0), Quaternion.identity);
             Vector3 vec = obj.transform.localScale;
             if (item.side == Block.Side.Left)
             {
@@ -181,7 +181,7 @@ public class SpawnHandler : MonoBehaviour
         //Get position of camera based on the first block position
         
         var realPos = Camera.main.ViewportToWorldPoint(new Vector3(0, 1.2f, 0));
-        var obj = Instantiate(prefab, new Vector3(0, realPos.y, 0), Quaternion.identity) as GameObject;
+        var obj = Instantiate(prefab, new Vector3(0, realPos.y, 0), Quaternion.identity);
         Vector3 vec = obj.transform.localScale;
         if (side == Block.Side.Left)
         {

@@ -13,7 +13,7 @@ public class Wallet : MonoBehaviour
 	
 	void OnDestroy ()
 	{
-		OnFundsUpdated -= new System.Action(UpdateFunds);
+		OnFundsUpdated -= UpdateFunds;
 	}
 
 	void OnEnable ()
@@ -23,7 +23,7 @@ public class Wallet : MonoBehaviour
 	
 	void Start ()
 	{
-		OnFundsUpdated += new System.Action(UpdateFunds);
+		OnFundsUpdated += UpdateFunds;
 	}
 	
 	void Update ()
