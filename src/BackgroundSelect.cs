@@ -21,7 +21,7 @@ public class BackgroundSelect : MonoBehaviour
         {
             // SkullIsland is always unlocked; the others read the "<type>_unlocked" key, and only a stored
             // 1 counts as unlocked.
-            return type == BackgroundSelection.Backgrounds.SkullIsland ? true : PlayerPrefs.GetInt(type + "_unlocked", 0) == 1;
+            return type == BackgroundSelection.Backgrounds.SkullIsland ? true : PlayerPrefs.GetInt(type + BackgroundSelection.UNLOCKED, 0) == 1;
         }
     }
 }

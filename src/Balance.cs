@@ -43,8 +43,8 @@ public class Balance : Singleton<Balance>
                 float acc = 0f;
                 foreach (TierBlocks blk in t.blocks)
                 {
-                    // Cumulative roll: with chances 0.2, 0.5, 0.3 a roll of 0.6 passes 0.2, fails
-                    // 0.7 check first? No: 0.6 < 0.7, so the second block is picked.
+                    // Cumulative roll: with chances 0.2, 0.5, 0.3 a roll of 0.6 is not below 0.2 but
+                    // is below 0.7, so the second block is picked.
                     if (percentage < blk.chance + acc)
                     {
                         result = GetBlockByID(blk.blockID);
@@ -94,7 +94,7 @@ public class Balance : Singleton<Balance>
     }
 
     /// <summary>
-    /// Same weighted pick as SortRestBlock over normal tiers; returns null instead of logging when
+    /// Same weighted pick as SortRestBlock over normal tiers, without the log; returns null when
     /// nothing is picked.
     /// </summary>
     public static Block SortBlock()

@@ -98,10 +98,10 @@ public class DailyRewardController : MonoBehaviour {
 	}
 
 	public static void CheckReward() {
-		// Despite the name this is hours remaining; -24 or less means a whole day was missed,
-		// which resets the streak to day 0.
-		float hoursElapsed = RewardCooldownLeft/3600f;
-		if(hoursElapsed <= -24f) {
+		// Hours left until the next claim; -24 or less means a whole day was missed, which resets
+		// the streak to day 0.
+		float hoursLeft = RewardCooldownLeft/3600f;
+		if(hoursLeft <= -24f) {
 			DailyRewardDay = 0;
 			SetRewardCooldownTime(DateTime.UtcNow);
 		}//if

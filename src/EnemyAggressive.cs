@@ -35,12 +35,12 @@ public class EnemyAggressive : Enemy
         while ((obstacleSide.side == Character.Side.Left  && myTransform.localScale.x > targetScale) ||
                 (obstacleSide.side == Character.Side.Right && myTransform.localScale.x < targetScale))
         {
-            var characterScale = myTransform.localScale;
-            characterScale.x += scaleVel * Time.deltaTime;
+            var enemyScale = myTransform.localScale;
+            enemyScale.x += scaleVel * Time.deltaTime;
             // The scale is clamped so it never goes past the target in one frame.
-            characterScale.x = targetScale < 0 ? Mathf.Max(targetScale, characterScale.x) : Mathf.Min(targetScale, characterScale.x);
+            enemyScale.x = targetScale < 0 ? Mathf.Max(targetScale, enemyScale.x) : Mathf.Min(targetScale, enemyScale.x);
 
-            myTransform.localScale = characterScale;
+            myTransform.localScale = enemyScale;
             yield return null;
         }
         var finalScale = myTransform.localScale;

@@ -13,13 +13,13 @@ public class LastDayReward : DayReward {
 	public override bool Build(int currentDay) {
 		// From day 7 on, the second reward replaces the first permanently for this instance, since
 		// the fields are overwritten.
-		bool isThirdDay = currentDay >= 7;
-		if(isThirdDay) {
+		bool isSecondWeek = currentDay >= 7;
+		if(isSecondWeek) {
 			reward = secondReward;
 			amount = secondAmount;
 		}//if
-		firstRewardObject.SetActive(!isThirdDay);
-		secondRewardObject.SetActive(isThirdDay);
+		firstRewardObject.SetActive(!isSecondWeek);
+		secondRewardObject.SetActive(isSecondWeek);
 		return base.Build(currentDay);
 	}
 }
